@@ -1,0 +1,52 @@
+using System;
+using System.Threading.Tasks;
+using MessageBox = BarsBlueTooth.Messages.MessageBox;
+
+namespace Termostat6.Queues.Jobs {
+	internal class JobGetRangeEvents:BarsBlueTooth.Queues.aJob {
+
+		protected		object		argument;
+		
+
+		private void Start( ) {
+			App.ErrorReport("Get Range Events start", "",Termostat.Common.Interfaces.MsgType.Info);
+			Termostat6.Drivers.Protocol			proto = App.protocol;
+			if (App.CTi == 0) {
+				proto = App.protocolDev;
+			} else {
+				proto = App.protocolFile;
+			}
+			var task = Task.Factory.StartNew(() => proto.GetRangeEvents());
+			bool		is_task_stoped = false;
+			try {
+				if (Task.WaitAny(new[] { task, Task.Delay(6000) }) == 0) {
+					is_task_stoped = true;
+					BarsBlueTooth.Queues.BlockingQueue.are.Set();
+					proto.GetRangeEventsCompleat();
+				} else {
+					is_task_stoped = true;
+					BarsBlueTooth.Queues.BlockingQueue.are.Set();
+					App.Eventpool.FireEvent(EventPoolEnum.EventPoolAllowedEvents.GetRangeEventsBreak.ToString());
+				}
+			} catch (AggregateException ae) {
+				is_task_stoped=true;
+				BarsBlueTooth.Queues.BlockingQueue.are.Set();
+				App.Eventpool.FireEvent(EventPoolEnum.EventPoolAllowedEvents.GetRangeEventsBreak.ToString());
+			}
+			if (!is_task_stoped) {
+				BarsBlueTooth.Queues.BlockingQueue.are.Set();
+			}
+		}
+
+		public JobGetRangeEvents( ) {
+			
+			ActionWrappers_ = new Action(Start);
+		}
+		public JobGetRangeEvents(object _argument)
+		{
+			this.argument = _argument;
+			this.ActionWrappers_ = new Action(Start);
+		}
+
+	}
+}

@@ -1,0 +1,7 @@
+namespace Termostat6.Tree
+{
+    public enum DepthBreadthTraversalType
+    {
+        DepthFirst, BreadthFirst
+    }
+}

@@ -1,0 +1,8 @@
+namespace Termostat6.Tree
+{
+    public interface ITreeNodeAware<T> where T : new()
+    {
+        TreeNode<T> Node { get; set; }
+    }
+
+}

@@ -1,0 +1,8 @@
+namespace Termostat6.Tree
+{
+    public enum NodeChangeType
+    {
+        NodeAdded,
+        NodeRemoved
+    }
+}

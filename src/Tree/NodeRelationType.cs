@@ -1,0 +1,8 @@
+namespace Termostat6.Tree
+{
+    public enum NodeRelationType
+    {
+
+        Ancestor, Parent, Self, Child, Descendant
+    }
+}

@@ -1,0 +1,7 @@
+namespace Termostat6.Tree
+{
+    public enum UpDownTraversalType
+    {
+        TopDown, BottomUp
+    }
+}

@@ -1,0 +1,194 @@
+using OxyPlot;
+using OxyPlot.Axes;
+using OxyPlot.Series;
+using Termostat.BCL.Domain;
+using Termostat6.Domain;
+
+namespace Termostat6.Unit
+{
+    public class CurrentModel: BaseModel
+    {
+        public CurrentModel()
+        {
+            InterrogationPeriod = new Termostat.ContentClasess.IntContent(2, "Период опроса", 2, 200, 0);
+            InterrogationPeriod.OnlyOneStep = true;
+            InterrogationPeriod.NeedShowLamp = true;
+            PointCount=new Termostat.ContentClasess.IntContent(50, "Количество точек", 2, 2000, 1);
+            PointCount.OnlyOneStep = true;  
+            PointCount.NeedShowLamp = true;
+            IsPeriod=false;
+            LoadArhiveNow=false;
+            selected1 = true;
+        }
+        public Termostat.ContentClasess.IntContent InterrogationPeriod { get; set; }
+        public Termostat.ContentClasess.IntContent PointCount { get; set; }
+
+
+        private bool _IsPeriod;
+        public bool IsPeriod
+        {
+            get { return _IsPeriod; }
+            set
+            {
+                _IsPeriod = value;      
+                OnPropertyChanged(() => IsPeriod);
+            }
+        }
+        public object Mapper { get; set; }
+        private bool _LoadArhiveNow;
+        public bool LoadArhiveNow
+        {
+            get { return _LoadArhiveNow; }
+            set
+            {
+                _LoadArhiveNow = value;
+                if (value)
+                    App.Cancellation = false;
+                else
+                    App.Cancellation =true;
+                OnPropertyChanged(() => LoadArhiveNow);
+            }
+        }
+
+        public bool TVis { get; set; }
+        
+        internal void GetCurrent()
+        {
+            if (LoadArhiveNow)
+            {
+                LoadArhiveNow = false;  
+                return;
+            }
+            LoadArhiveNow = true;
+            App.Eventpool.FireEvent(EventPoolEnum.EventPoolAllowedEvents.OnStatusBarMsgCame.ToString(), new UEventPools.ElementEventArgs("Чтение текущих"));
+            App.Eventpool.FireEvent(EventPoolEnum.EventPoolAllowedEvents.GetCurrent.ToString());
+        }
+        internal void Clear()
+        {
+            Selected1 = true;
+            qHArchive.hArchive1.Clear();
+            qHArchive.hArchive2.Clear();
+            qHArchive.hArchive0.Clear();
+            qHArchive.hArchiveR1.Clear();
+            qHArchive.hArchiveR2.Clear();
+        }
+        private QHCurrent _qHArchive;
+        public QHCurrent qHArchive
+        {
+            get
+            { return _qHArchive; }
+            set
+            {
+                _qHArchive = value; OnPropertyChanged(() => qHArchive);
+            }
+        }
+        private bool _CanExport;
+        public bool CanExport
+        {
+            get { return _CanExport; }
+            set { _CanExport = value; OnPropertyChanged(() => CanExport); }
+        }
+         
+      
+
+        bool selected1;
+        public bool Selected1
+        {
+            get { return selected1; }
+            set { if (value) { selected1 = value; TVis=true;  Selected2 = false; Selected3 = false; Selected4 = false; 
+                    if (qHArchive == null)
+                    {
+                        CanExport = false;
+                        return;
+                    }
+                    qHArchive.Current = qHArchive.hArchive1;
+                    if (qHArchive.hArchive1 == null)
+                    { CanExport = false; }
+                    else
+                    {
+                        if (qHArchive.hArchive1.Count == 0)
+                            CanExport = false;
+                        else
+                            CanExport = true;
+
+                    }
+
+                } 
+                else selected1 = value; OnPropertyChanged(() => selected1); OnPropertyChanged(() => TVis); }
+        }
+        bool selected2;
+        public bool Selected2
+        {
+            get { return selected2; }
+            set { if (value) { Selected1 = false; selected2 = value; TVis=true; Selected3 = false; Selected4 = false;
+                    if (qHArchive == null)
+                    {
+                        CanExport = false;
+                        return;
+                    }
+                    qHArchive.Current = qHArchive.hArchive2;
+                    if (qHArchive.hArchive2 == null)
+                    { CanExport = false; }
+                    else
+                    {
+                        if (qHArchive.hArchive2.Count == 0)
+                            CanExport = false;
+                        else
+                            CanExport = true;
+
+                    }
+
+                }
+                else selected2 = value; OnPropertyChanged(()=>selected2); OnPropertyChanged(() => TVis); }
+        }
+        bool selected3;
+        public bool Selected3
+        {
+            get { return selected3; }
+            set { if (value) { Selected1 = false; Selected2 = false; selected3 = value; TVis=false; Selected4 = false; 
+                if (qHArchive == null)
+                {
+                    CanExport = false;
+                    return;
+                }
+                    qHArchive.CurrentR =qHArchive?.hArchiveR1;
+                    if (qHArchive.hArchiveR1 == null)
+                    { CanExport = false; }
+                    else
+                    {
+                        if (qHArchive.hArchiveR1.Count == 0)
+                            CanExport = false;
+                        else
+                            CanExport = true;
+
+                    }
+                }
+                else selected3 = value; OnPropertyChanged(() => selected3); OnPropertyChanged(() => TVis); }
+        }
+        bool selected4;
+        public bool Selected4
+        {
+            get { return selected4; }
+            set { if (value) { Selected1 = false; Selected2 = false; Selected3 = false; selected4 = value; TVis=false;
+                    if (qHArchive == null)
+                    {
+                        CanExport = false;
+                        return;
+                    }
+                    qHArchive.CurrentR = qHArchive.hArchiveR2;
+                    if (qHArchive.hArchiveR2 == null)
+                    { CanExport = false; }
+                    else
+                    {
+                        if (qHArchive.hArchiveR2.Count == 0)
+                            CanExport = false;
+                        else
+                            CanExport = true;
+
+                    }
+
+                }
+                else selected4 = value; OnPropertyChanged(() => selected4); OnPropertyChanged(() => TVis); }
+        }
+    }
+}

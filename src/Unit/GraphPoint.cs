@@ -1,0 +1,28 @@
+using System;
+
+using System.Windows;
+using System.Windows.Controls;
+
+
+namespace Termostat6.Unit
+{
+    public class GraphPoint
+    {
+        public GraphPoint(DateTime date, double value)
+        {
+            Value = value;
+            Date = date;
+        }
+
+        public GraphPoint()
+        {
+            Value = double.NaN;
+            Date = DateTime.MinValue;
+        }
+
+        #region Properties
+        public double Value { get; set; }
+        public DateTime Date { get; set; }
+        #endregion
+    }
+}

@@ -1,0 +1,35 @@
+using System.Windows;
+using System.Windows.Controls;
+using Termostat6.Win.models;
+using Termostat.Common.Interfaces;
+using Termostat6.Model;
+
+
+namespace Termostat6.Win
+{
+    /// <summary>
+    /// Interaction logic for AboutDev.xaml
+    /// </summary>
+    public partial class AboutDev : Window
+    {
+        private Termostat6.Win.models.AboutDevModel _model = null;
+        public Termostat6.Win.models.AboutDevModel Model
+        {
+            get { return _model; }
+            set { _model = value; this.DataContext = _model; }
+        }
+        public AboutDev()
+        {
+            InitializeComponent();
+        }
+        public AboutDev(AboutDevModel __Model)
+        {
+            InitializeComponent();
+            this.Model = __Model;
+        }
+        private void Button_Click(object sender, RoutedEventArgs e)
+        {
+            this.Close();
+        }
+    }
+}

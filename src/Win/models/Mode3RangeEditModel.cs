@@ -1,0 +1,54 @@
+using System;
+using System.Collections.Generic;
+using Termostat6.Model;
+using Termostat6.Commands;
+using System.Linq.Expressions;
+using System.Windows;
+using Termostat6.Model.Contour;
+using Termostat6.Model.Eco;
+using Termostat6.Model.Mode;
+using Termostat.Checking;
+using Termostat.Common.Interfaces;
+using Termostat.LCD_Devicess;
+using Termostat6.Model.Economy;
+
+
+
+
+namespace Termostat6.Win.models
+{
+    public class Mode3RangeEditModel : BaseModel
+    {
+        public List<int> hottest { get; set; }
+        public EconomyTHRande _base;
+        public EconomyTHRande _Value;
+        public EconomyTHRande Value
+        {
+            get { return _Value; }
+            set { _Value = value; OnPropertyChanged(() => Value); }
+        }
+
+
+
+        public Mode3RangeEditModel()  
+        {
+            hottest = new List<int>();
+            for (int i = 0; i < 36; i++)
+                hottest.Add(i * 10);
+        }
+        public Mode3RangeEditModel(EconomyTHRande _tmp)
+        {
+            hottest = new List<int>();
+            for (int i = 0; i <= 36; i++)
+                hottest.Add(i * 10);
+            _base = new EconomyTHRande(_tmp);
+            Value = new EconomyTHRande(_tmp);
+            if (_tmp.Begin.Year == DateTime.MinValue.Year)
+            {
+                DateTime now = DateTime.Now;
+                Value.Begin = new DateTime(now.Year, now.Month, now.Day);
+                Value.End = new DateTime(now.Year, now.Month, now.Day);
+            }
+        }
+    }
+}
