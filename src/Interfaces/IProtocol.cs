@@ -3,7 +3,6 @@ using System.ComponentModel;
 
 using Termostat.Common.Interfaces;
 using Termostat.Common.ParamsDev;
-using Termostat6.BitConverter;
 using Termostat6.ModBus;
 
 namespace Termostat6.Interfaces

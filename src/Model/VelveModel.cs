@@ -7,7 +7,6 @@ using System.Windows.Threading;
 using ExceptionHelper;
 using UEventPools;
 using Termostat.ContentClasess;
-using static EventPoolEnum;
 
 namespace Termostat6.Model
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using MessageBox = BarsBlueTooth.Messages.MessageBox;
 
 namespace Termostat6.Queues.Jobs {
 	internal class JobGetNSArhivesWithBorder:BarsBlueTooth.Queues.aJob {

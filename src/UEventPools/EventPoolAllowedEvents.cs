@@ -1,0 +1,24 @@
+namespace EventPoolEnum
+{
+    /// <summary>
+    /// The tags the event pool carries; a tag is the member's name (ToString()).
+    /// </summary>
+    public enum EventPoolAllowedEvents
+    {
+        // requests from the pages and models
+        GetTime, SynchTime, GetCurrent, SendMin, SendMax,
+        GetEventsArhives, GetEventsArhivesRange, GetTopEventsArhives, GetTailEventsArhives, GetRangeEventsArhives,
+        // what the protocols and jobs answer
+        CalibrateCompleat, JobCalibrateBreak, CMDBreak, CMDCompleat, ConnetionDevBreak, ConnetionDevComleat,
+        GetArhivesBreak, GetArhivesComleat, GetCurrentBreak, GetCurrentCompleat, GetDevIDBreak, GetDevIDCompleat,
+        GetDiagnosticBreak, GetDiagnosticCompleat, GetEventsArhivesBreak, GetEventsArhivesComleat,
+        GetflagBreak, GetflagComleat, GetNSArhivesBreak, GetNSArhivesComleat,
+        GetRangeArhivesCompleat, GetRangeBreak, GetRangeEventsArhivesCompleat, GetRangeEventsBreak,
+        GetRangeNSArhivesCompleat, GetRangeNSBreak, GetTimeBreak,
+        OffsetCalibrateBreak, OffsetCalibrateCompleat, OpenFileBreak, OpenFileComleat, ReadSettingsBreak,
+        SaveToDevBreak, SaveToDevCompleat, SendMaxBreak, SendMaxCompleat, SendMinBreak, SendMinCompleat,
+        SetCMD16Break, SetCMD16Compleat, SetSerNumBreak, SetSerNumCompleat, SetTimeBreak, SetTimeCompleat,
+        // status bar, tree marks, element values
+        OnStatusBarArchProgress, OnStatusBarMsgCame, HasChanged, HasError, IDSet, eItHasValueEvent, eSetValueEvent
+    }
+}
