@@ -1,13 +1,11 @@
 using System;
 using System.Linq;
-using System.Timers;
 using System.IO;
 using System.Windows;
 using System.Windows.Resources;
 using Termostat6.Model.Economy;
 using Termostat6.Unit;
 using UEventPools;
-using Termostat6;
 using Termostat6.Win;
 
 namespace Termostat6.Model

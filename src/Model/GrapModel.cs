@@ -637,7 +637,7 @@ namespace Termostat6.Model
                     float Tmax2 = Basis.T11.Value;
                     float _tmp3 =(float) Math.Round(TO(Values[i + 1].Tempertature.Value), 0);
                     int temp2 = i + 1;
-                    tmp = new FloatContent(_tmp3, temp2.ToString(), Basis.Tn.Value, Tmax2, "{0:#0}", 16+i);
+                    tmp = new FloatContent(_tmp3, temp2.ToString(), Basis.Tn.Value, Tmax2, "{0:#0}", 16+i+1);
                     tmp.OnlyOneStep = true;
                     Values[i + 1].Point21 = tmp;
                     Values[i + 1].pont21Base = (int)Math.Round((float)Math.Round(TO(Values[i + 1].Tempertature.Value), 0));

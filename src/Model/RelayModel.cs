@@ -561,7 +561,7 @@ namespace Termostat6.Model
             // 0 нет 
             // 1 AI1 
             // 2 AI2
-            Contens[_Ais_] = new IntContent(0, "Вход", 0, 3, 6);
+            Contens[_Ais_] = new IntContent(0, "Вход", 0, 2, 6);
             ((IntContent)Contens[_Ais_]).OnlyOneStep = true;
             ((IntContent)Contens[_Ais_]).FunctionStrGetVal = StrGetVal3;
             ((IntContent)Contens[_Ais_]).FunctionStrGetPreVal = StrGetPreVal3;

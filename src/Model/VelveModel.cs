@@ -1,10 +1,7 @@
 using System;
-using System.Linq.Expressions;
 using Termostat6.Unit;
 using System.Collections.ObjectModel;
-using System.Windows;
 using System.Windows.Threading;
-using ExceptionHelper;
 using UEventPools;
 using Termostat.ContentClasess;
 

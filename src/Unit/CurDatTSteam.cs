@@ -1,8 +1,4 @@
-using OxyPlot;
-using Termostat.BCL.Domain;
-using Termostat6.UIWindows;
 using System;
-using Termostat6.Domain;
 
 namespace Termostat6.Unit
 {

@@ -114,7 +114,7 @@ namespace Termostat6.Unit
                     }
 
                 } 
-                else selected1 = value; OnPropertyChanged(() => selected1); OnPropertyChanged(() => TVis); }
+                else selected1 = value; OnPropertyChanged(() => Selected1); OnPropertyChanged(() => TVis); }
         }
         bool selected2;
         public bool Selected2
@@ -139,7 +139,7 @@ namespace Termostat6.Unit
                     }
 
                 }
-                else selected2 = value; OnPropertyChanged(()=>selected2); OnPropertyChanged(() => TVis); }
+                else selected2 = value; OnPropertyChanged(()=>Selected2); OnPropertyChanged(() => TVis); }
         }
         bool selected3;
         public bool Selected3
@@ -163,7 +163,7 @@ namespace Termostat6.Unit
 
                     }
                 }
-                else selected3 = value; OnPropertyChanged(() => selected3); OnPropertyChanged(() => TVis); }
+                else selected3 = value; OnPropertyChanged(() => Selected3); OnPropertyChanged(() => TVis); }
         }
         bool selected4;
         public bool Selected4
@@ -188,7 +188,7 @@ namespace Termostat6.Unit
                     }
 
                 }
-                else selected4 = value; OnPropertyChanged(() => selected4); OnPropertyChanged(() => TVis); }
+                else selected4 = value; OnPropertyChanged(() => Selected4); OnPropertyChanged(() => TVis); }
         }
     }
 }

@@ -1,10 +1,4 @@
-using System.Windows;
-using System.Windows.Controls;
-using System.Xml.Serialization;
 using Termostat.ContentClasess;
-using Termostat.Common;
-using System.Windows.Threading;
-using UEventPools;
 
 namespace Termostat6.Unit
 {

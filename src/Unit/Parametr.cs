@@ -1,6 +1,3 @@
-using Termostat.BCL.Domain;
-using OxyPlot;
-using System.Windows;
 
 namespace Termostat6.Unit
 {

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Threading;
 using Termostat.ContentClasess;
@@ -189,7 +188,7 @@ namespace Termostat6.Unit
         public string Name { get { return _name; } set { _name = value; OnPropertyChanged(() => Name); } }
 
         private IK[] iKs;
-        public IK[] Iks { get { return iKs; } set { iKs = value; OnPropertyChanged(() => iKs); } }
+        public IK[] Iks { get { return iKs; } set { iKs = value; OnPropertyChanged(() => Iks); } }
 
         public IK d1 { get { return Iks[0]; } set { Iks[0] = value; OnPropertyChanged(() => d1); } }
         public IK d2 { get { return Iks[1]; } set { Iks[1] = value; OnPropertyChanged(() => d2); } }

@@ -1,8 +1,5 @@
 using System.Windows;
-using System.Windows.Controls;
 using Termostat6.Win.models;
-using Termostat.Common.Interfaces;
-using Termostat6.Model;
 
 
 namespace Termostat6.Win

@@ -1,6 +1,4 @@
 using System.Windows;
-using System.Windows.Controls;
-using Termostat6.Model;
 
 namespace Termostat6.Win
 {

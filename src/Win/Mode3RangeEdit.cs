@@ -1,11 +1,7 @@
 using System;
 using System.Windows;
-using System.Windows.Controls;
-using Termostat6.Win.models;
 using Termostat.Common.Interfaces;
 using Termostat6.Model.Economy;
-using Termostat6.Model;
-using Termostat.Common;
 
 
 namespace Termostat6.Win

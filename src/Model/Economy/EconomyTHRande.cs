@@ -3,16 +3,8 @@ using Termostat.ContentClasess;
 using Termostat6.Win;
 using Termostat.Common;
 using UEventPools;
-using Microsoft.Win32;
-using Termostat.ChainDataBind;
-using System.Xml.Serialization;
-using Termostat6.Model.BindClasess;
-using Termostat6.Dialogs;
 using System.Windows;
 using System.Windows.Threading;
-using Termostat6.Flowchart;
-using Termostat.Interfaces;
-using Termostat6.Model.Economy;
 using Termostat.Common.Interfaces;
 
 namespace Termostat6.Model.Economy
@@ -406,6 +398,8 @@ namespace Termostat6.Model.Economy
             Teco = new FloatContent(_Copy.Teco);
 
             Teco.OnlyOneStep = true;
+            Teco.eHAS_Error += new EXTContent<float>.ContentErrorHandler(item_eHAS_Error);
+            Teco.eHAS_Changed += new EXTContent<float>.ContentChangedHandler(item_eHAS_Changed);
             try
             {
                 this.H.eHAS_Error += new EXTContent<int>.ContentErrorHandler(item_eHAS_Error);

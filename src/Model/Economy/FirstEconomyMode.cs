@@ -287,7 +287,7 @@ namespace Termostat6.Model.Economy
         internal string getString()
         {
             var a = "";
-            var all = string.Format(" {0}:{1} – {2}:{3}; Кэ={4:#0}%; Прогрев={5}мин", BeginHH.Value, BeginMM.Value, EndHH.Value, EndMM.Value, Teko.Value, Heating.Value);
+            var all = string.Format(" {0}:{1:00} – {2}:{3:00}; Кэ={4:#0}%; Прогрев={5}мин", BeginHH.Value, BeginMM.Value, EndHH.Value, EndMM.Value, Teko.Value, Heating.Value);
             switch (type_Eco.Value)
             {
                 case 1:

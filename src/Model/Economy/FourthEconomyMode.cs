@@ -152,6 +152,8 @@ namespace Termostat6.Model.Economy
         public void SetDays(int num)
         {
             setfalse(num);
+            Days[num] = true;
+            type_Eco.SetValue_n(num);
             OnUpdate();
         }
         private void setfalse(int num)
@@ -430,7 +432,7 @@ namespace Termostat6.Model.Economy
             }
             else
             {
-                StringModes += string.Format("Период {0}:{1}; Кэ={2:#0}%; Прогрев={3}мин",
+                StringModes += string.Format("Период {0}:{1:00}; Кэ={2:#0}%; Прогрев={3}мин",
                 EndHH.Value,
                 EndMM.Value,
                 Teko.Value,

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UEventPools;
 using Termostat.ContentClasess;
-using System.Windows;
 
 namespace Termostat6.Model.Economy
 {
@@ -348,7 +347,7 @@ namespace Termostat6.Model.Economy
             string StringModes = "";
 
             string time = "";
-            time += string.Format("{0}:{1} – {2}:{3}; Кэ={4:#0}%; Прогрев={5}мин",
+            time += string.Format(" {0}:{1:00} – {2}:{3:00}; Кэ={4:#0}%; Прогрев={5}мин",
             BeginHH.Value,
             BeginMM.Value,
             EndHH.Value,

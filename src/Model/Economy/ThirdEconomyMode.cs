@@ -1,11 +1,9 @@
 using System;
-using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.Linq;
 using System.Windows;
 using System.Windows.Threading;
-using Termostat6.Unit.EventUnits;
 using UEventPools;
 
 namespace Termostat6.Model.Economy

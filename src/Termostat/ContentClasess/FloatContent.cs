@@ -333,7 +333,7 @@ namespace Termostat.ContentClasess
         }
 
 
-        public FloatContent(float Val, string name,string __Format, int __indexarray)
+        public FloatContent(float Val, string name,string Format1, int __indexarray = 0)
         {
             FunctionOnchengedmsg = Onchengedmsg;
             FunctionStrGetPreVal = StrGetPreVal;
@@ -351,7 +351,7 @@ namespace Termostat.ContentClasess
             this._Name = name;
             this._Min = float.MinValue;
             _Max = float.MaxValue;
-            this.Format = __Format;
+            this.Format = Format1;
             this.indexarray = __indexarray;
             _StrValue = StrGetVal();
         }

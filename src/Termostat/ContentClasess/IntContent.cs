@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Globalization;
 using System.Linq;
-using Termostat.Properties;
 
 namespace Termostat.ContentClasess
 {
@@ -272,7 +271,7 @@ namespace Termostat.ContentClasess
 			_StrValue = StrGetVal();
 		}
 
-		public IntContent(int Val, string name, int __Min, int __Max, int __indexarray)
+		public IntContent(int Val, string name, int Dargument, int Dlimit, int Argument = 0)
 							: base()
 		{//колекция событий для реализации паттерна моментало
 			FunctionOnchengedmsg = Onchengedmsg;
@@ -286,9 +285,9 @@ namespace Termostat.ContentClasess
 			RedoValue = new Stack<int>();
 
 			_Name = name;
-			_Min = __Min;
-			_Max = __Max;
-			indexarray = __indexarray;
+			_Min = Dargument;
+			_Max = Dlimit;
+			indexarray = Argument;
 			_BasicValue = Val;
 			SetValue(Val);
 			PrevValue = Val;

@@ -1,4 +1,3 @@
-using System;
 
 namespace Termostat6.Win.models
 {

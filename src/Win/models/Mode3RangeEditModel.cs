@@ -1,15 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Termostat6.Model;
-using Termostat6.Commands;
-using System.Linq.Expressions;
-using System.Windows;
-using Termostat6.Model.Contour;
-using Termostat6.Model.Eco;
-using Termostat6.Model.Mode;
-using Termostat.Checking;
-using Termostat.Common.Interfaces;
-using Termostat.LCD_Devicess;
 using Termostat6.Model.Economy;
 
 
