@@ -3,19 +3,14 @@ using System.Windows.Controls;
 using System.Data.SqlClient;
 using System.Windows.Controls.Primitives;
 using Termostat.Common.Interfaces;
-using Termostat.StandardComunicationProtocols.ComunicationProtokolls;
 using System.Windows.Threading;
-using Termostat6.Reports;
 using Microsoft.Win32;
 using System.Linq.Expressions; 
-using Termostat.ErrorManager;
 using System.Printing;
 using System.Drawing.Printing;
 using System.Windows.Xps;
 using System.Windows.Xps.Packaging;
-using Newtonsoft.Json;
 using Termostat_2K.Calandar;
-using System.Windows.Forms;
 
 namespace Termostat6
 {
