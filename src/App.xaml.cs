@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Text;
 using System.Windows;
@@ -15,6 +16,42 @@ namespace Termostat6
         public static Model.СontourModel[] Сontours;
         public static Model.GeneralModel GMModel;
         public static volatile bool Cancellation;
+
+        /// <summary>
+        /// The computed temperatures (T1p / T2p, 1-based: 1 T11, 2 T2, 3 Тпм, 4 ГВС) a contour shows, by [configuration-1][scheme 0..11].
+        /// </summary>
+        public static readonly List<int>[][] numlistTp1 = Tplists(1), numlistTp2 = Tplists(2);
+
+        // Schemes 1..8 regulate heating (СО), 9..11 hot water (ГВС); the sensors of each configuration are in Unit/Profile.cs:
+        // contour 1 is ГВС in configurations 4 and 9, contour 2 is СО in 8, ГВС in 5, 6, 7, 9 and absent in 1..4;
+        // Тпм is in 1 and 3, a return sensor (K1Т2 / K2Т2) in all but 7 and 9 (contour 1) and in 8 (contour 2).
+        private static List<int>[][] Tplists(int contour)
+        {
+            var lists = new List<int>[9][];
+            for (int cfg = 1; cfg <= 9; cfg++)
+            {
+                bool co = contour == 1 ? cfg != 4 && cfg != 9 : cfg == 8;
+                bool gvs = contour == 1 ? !co : cfg >= 5 && !co;
+                bool back = contour == 1 ? cfg != 7 && cfg != 9 : cfg == 8;
+                lists[cfg - 1] = new List<int>[12];
+                for (int sr = 0; sr < 12; sr++)
+                {
+                    var l = lists[cfg - 1][sr] = new List<int>();
+                    if (co && sr >= 1 && sr <= 8)
+                    {
+                        l.Add(1);
+                        if (back) l.Add(2);
+                        if (contour == 1 && (cfg == 1 || cfg == 3)) l.Add(3);
+                    }
+                    if (gvs && sr >= 9)
+                    {
+                        if (sr == 11 && back) l.Add(2);
+                        l.Add(4);
+                    }
+                }
+            }
+            return lists;
+        }
 
         protected override void OnStartup(StartupEventArgs e)
         {

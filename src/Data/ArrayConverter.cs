@@ -61,7 +61,7 @@ namespace Termostat6.Data
             }
             int step1 = 5 * 4;
             int step3 = 8;
-            int step2 = 12;
+            int step2 = 5 * 4;
             for (int i = 0; i < 5; i++)
             {
                 result.R_ch[i] = BitConverter.ToSingle(value, offset);

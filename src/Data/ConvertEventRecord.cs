@@ -363,8 +363,8 @@ namespace Termostat6.Data
             uint b, a;
             a = BitConverter.ToUInt32(value.oldValue, 0);
             b = BitConverter.ToUInt32(value.newValue, 0);
-            er.OldValueShort = er.OldValueStr = string.Format("{0}:{1}", (int)(a / 60), (int)(a % 60));
-            er.NewValueShort = er.NewValueStr = string.Format("{0}:{1}", (int)(b / 60), (int)(b % 60));
+            er.OldValueShort = er.OldValueStr = string.Format("{0:D2}:{1:D2}", (int)(a / 60), (int)(a % 60));
+            er.NewValueShort = er.NewValueStr = string.Format("{0:D2}:{1:D2}", (int)(b / 60), (int)(b % 60));
 
             return er;
         }

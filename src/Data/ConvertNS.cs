@@ -1,9 +1,6 @@
 using System;
-using System.Xml.Serialization;
 using System.Collections.Generic;
-using System.Linq;
 using System.Collections.ObjectModel;
-using System.Windows;
 using Termostat6.Unit;
 
 namespace Termostat6.Data

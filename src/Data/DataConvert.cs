@@ -6,13 +6,8 @@ using Termostat6.Unit;
 using UEventPools;
 using Termostat.Common;
 using Termostat6.Common;
-using OxyPlot;
-using Termostat.View.Components;
 using Termostat6.Tree;
-using System.ComponentModel;
 using System.Collections.ObjectModel;
-using OxyPlot.Axes;
-using OxyPlot.Series;
 using Termostat6.Model;
 using Termostat6.Model.Economy;
 
@@ -79,7 +74,7 @@ namespace Termostat6.Data
                     return value.ToString();
             }
         }
-        public static HArchiveRelay ARelayFromL(HArchiveL _from, int point, int i)
+        public static HArchiveRelay ARelayFromL(this HArchiveL _from, int point, int i)
         {
             var to = new HArchiveRelay();
 
@@ -93,7 +88,7 @@ namespace Termostat6.Data
             to.basensstr1 = _from.Ns[point].ToString("X");
             to.basensstr2 = ns2.ToString("X");
 
-            string nsstr = string.Format("0x{0,8}", to.basensstr2);
+            string nsstr = string.Format("0x{0:X8}", ns2);
             to.basensstr2 = nsstr;
             to.NS = ArrayConverter.NSTranslate(to.Ns, _from.typeSensStr);
             to.P = new MinVMaxValue()
@@ -155,7 +150,7 @@ namespace Termostat6.Data
             to.basensstr1 = ns.ToString("X");
             to.Ns = ns & 0b_0000_0010_0011_1011_1111_1111_1111_1111;
             to.basensstr2 = to.Ns.ToString("X");
-            string nsstr = string.Format("0x{0,8}", to.basensstr2);
+            string nsstr = string.Format("0x{0:X8}", to.Ns);
             to.basensstr2 = nsstr;
             to.NS = ArrayConverter.NSTranslate(to.Ns, _from.typeSensStr);
             to.Kv = new MinVMaxValue() { Min = _from.KvMin[point], Value = _from.Kv[point], Max = _from.KvMax[point] };
@@ -233,7 +228,7 @@ namespace Termostat6.Data
                                 to.Names[j] = string.Format("ДТ{0}= ", j + 1) + _from.typeSensStr[j];
                                 to.isvisible[j] = true;
                             }
-                            to.Names[4] = string.Format("ДТ{0}= K", 5) + _from.typeSensStr[4];
+                            to.Names[4] = string.Format("ДТ{0}= ", 5) + _from.typeSensStr[4];
                             to.TValues[4] = new MinVMaxValue() { Min = _from.Tmin[4], Value = _from.T[4], Max = _from.Tmax[4] };
                             to.isvisible[3] = false;
                             to.isvisible[4] = true;
@@ -889,7 +884,7 @@ namespace Termostat6.Data
             to.Ns = _from.ns_mask[point] & 0xFFFFFFFF;
             to.NS = ArrayConverter.NSTranslateCur(to.Ns);
             to.NSd_1 = BConverter.ByteToBoolArray(_from.mask_ns_out, (int)16);
-            to.NSd = BConverter.ByteToBoolArray(_from.ns_sys[0], (int)16);
+            to.NSd = BConverter.ByteToBoolArray(_from.ns_sys[point], (int)16);
             return to;
         }
         public static HCurrentRelay RelayFromL(this CurrentL _from, int _point)
@@ -899,7 +894,7 @@ namespace Termostat6.Data
                 DT = new DateTime(_from.DT.Ticks)
             };
             to.P = _from.P[_point];
-            to.P_Str = to.CreateP(to.P);
+            to.P_Str = to.CreateP(to.P, 0);
             to.Vi = _from.Vi[_point];
 
             uint st = _from.st_contur[_point] & 0b_1111_1101_1111_1111;
@@ -962,8 +957,6 @@ namespace Termostat6.Data
             }
             return value;
         }
-        public static IEnumerable<T> TakeLast<T>(this IEnumerable<T> coll, int N) =>
-            coll.Reverse().Take(N).Reverse();
         public static string TypeSensToStr(this byte value)
         {
             switch (value)
@@ -1061,6 +1054,7 @@ namespace Termostat6.Data
             value.Ppor.Value = _from.Ppor;
             value.Pmax.Value = _from.Pmax;
             value.SetAis_1((int)_from.inpP_rele);
+            value.type_reset.Value = (int)_from.type_reset;
             return value;
         }
         public static FirstEconomyMode FromL(this ProfileL _from, FirstEconomyMode value)
@@ -1356,7 +1350,7 @@ namespace Termostat6.Data
             value.velveModel = _from.SetnewFromL(value.velveModel);
             value.grap = _from.SetnewFromL(value.grap);
             value.corrector = _from.SetnewFromL(value.corrector);
-            value.ecoModel = _from.FromL(value.ecoModel, num);
+            value.ecoModel = _from.SetnewFromL(value.ecoModel);
 
             value.relay = _from.SetnewFromL(value.relay, num);
             return value;

@@ -1,9 +1,3 @@
-using OxyPlot;
-using OxyPlot.Axes;
-using OxyPlot.Series;
-using Termostat.BCL.Domain;
-using Termostat6.Domain;
-
 namespace Termostat6.Unit
 {
     public class CurrentModel: BaseModel

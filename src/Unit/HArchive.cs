@@ -1,13 +1,6 @@
 using System;
-using System.ComponentModel;
-using System.Windows;
-using System.Windows.Controls;
-using System.Xml.Serialization;
 using Termostat.Common;
-using System.Windows.Threading;
-using UEventPools;
 using Termostat6.Data;
-using Termostat.ContentClasess;
 
 namespace Termostat6.Unit
 {

@@ -1,13 +1,5 @@
 using System;
-using System.Linq;
-using System.Windows;
-using System.Windows.Controls;
-using System.Xml.Serialization;
-using Termostat.ContentClasess;
 using Termostat.Common;
-using System.Windows.Threading;
-using UEventPools;
-using Termostat6.Data;
 using System.Collections.ObjectModel;
 
 namespace Termostat6.Unit

@@ -1,13 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Windows;
-using System.Windows.Controls;
-using System.Windows.Documents;
-using System.Xml.Serialization;
-using Termostat.Common;
-using System.Windows.Threading;
-using UEventPools;
 using System.Collections.ObjectModel;
 
 namespace Termostat6.Unit
