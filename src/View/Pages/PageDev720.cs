@@ -1,19 +1,4 @@
-using System.Windows;
-using Termostat.Common;
-using Termostat.Common.Interfaces;
-using Termostat6.Commands;
-using Termostat6.Model;
-using Termostat6.Win;
 using System.Windows.Controls;
-using Termostat6.Tree;
-using Termostat6.Base;
-using Base720;
-using OxyPlot;
-using System.ServiceModel;
-using System.Data.SqlClient;
-using Termostat6.Model.Programm;
-using Termostat6.Model.Gurnal;
-using Termostat6.WorkingService;
 
 namespace Termostat6.View.Pages
 {

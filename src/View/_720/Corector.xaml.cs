@@ -29,7 +29,7 @@ namespace Termostat6.View._720
         private void OnSetID(object sender, EventArgs e)
         {
             long Id = Termostat6.Data.DataConvert.GetLongValueFromEventArg_2(e);
-            if (Id != 0)
+            if (Id != 0 && Id == ID_)
                 ((Model.CorrectorModel)DataContext).ID = Id;
         }
 

@@ -50,7 +50,7 @@ namespace Termostat6.View._720
         private void OnSetID(object sender, EventArgs e)
         {
             long i = DataConvert.GetLongValueFromEventArg_2(e);
-            if (i != 0)
+            if (i != 0 && i == ID_)
                 ((VelveModel)DataContext).ID = i;
         }
     }

@@ -50,7 +50,7 @@ namespace Termostat6.View._720
         private void OnSetID(object sender, System.EventArgs e)
         {
             var id = e.GetLongValueFromEventArg_2();
-            if (id == 2695938515 || id == 2695938771 )
+            if (id == ID_ && (id == 2695938515 || id == 2695938771 ))
             {
                 ((EcoModel) DataContext).ID=id;
             }

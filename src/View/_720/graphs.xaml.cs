@@ -29,7 +29,7 @@ namespace Termostat6.View._720
         private void OnSetID(object sender, System.EventArgs e)
         {
             var id = e.GetLongValueFromEventArg_2();
-            if (id == 2695938514 || id == 2695938770 )
+            if (id == ID_ && (id == 2695938514 || id == 2695938770 ))
             {
                 ((GrapModel) DataContext).ID=id;
             }
