@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.IO;
 using System.Text;
 using System.Windows;
 using Termostat.Common.Interfaces;
@@ -16,6 +18,19 @@ namespace Termostat6
         public static Model.СontourModel[] Сontours;
         public static Model.GeneralModel GMModel;
         public static volatile bool Cancellation;
+
+        public static ModBus.ModbusMaster mb;
+        public static IUniversalSettings iuniversalSettings;
+        public static Drivers.Protocol protocol;
+        public static Drivers.MDev.ProtocolDev protocolDev;
+        public static Drivers.FDEV.ProtocolFile protocolFile;
+        // the connection: 0 device, 2 file, -1 none (DataConvert.ConnectionTypeTOi)
+        public static int CTi = -1;
+        public static bool DataPoValid;
+        public static DateTime CurrentDtime;
+        public static Model.Archiv.HourArchModel hourModel;
+        public static Model.Archiv.NsArchBaseModel NSModel;
+        public static Model.Archiv.EventsRecordArhModel EventsRecordModel;
 
         /// <summary>
         /// The computed temperatures (T1p / T2p, 1-based: 1 T11, 2 T2, 3 Тпм, 4 ГВС) a contour shows, by [configuration-1][scheme 0..11].
@@ -57,7 +72,32 @@ namespace Termostat6
         {
             Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
             Eventpool = new EventPool();
+            iuniversalSettings = new Common.UniversalSettings(Path.Combine(AppContext.BaseDirectory, "Termostat-2K.ini"));
+            mb = new ModBus.ModbusMaster();
+            protocolDev = new Drivers.MDev.ProtocolDev { Device = new Drivers.MDev.MechanismDev(iuniversalSettings) };
+            protocolFile = new Drivers.FDEV.ProtocolFile { Device = new Drivers.FDEV.FileDev(iuniversalSettings) };
+            // with no connection (CTi != 0) the jobs take the file protocol
+            protocol = protocolFile;
+            hourModel = new Model.Archiv.HourArchModel();
+            NSModel = new Model.Archiv.NsArchBaseModel();
+            EventsRecordModel = new Model.Archiv.EventsRecordArhModel();
             base.OnStartup(e);
+        }
+
+        /// <summary>
+        /// Time (ms) the line takes to carry the given number of bytes (10 bits each) at the port's baud rate.
+        /// </summary>
+        public static int GetWaitTime(int bytes)
+        {
+            return (int)(bytes * 10000L / mb.Port.BaudRate);
+        }
+
+        /// <summary>
+        /// Writes the bytes of an exchange to the debug output.
+        /// </summary>
+        public static void printconsol(byte[] data, string prefix = "")
+        {
+            Debug.WriteLine(prefix + BitConverter.ToString(data));
         }
 
         /// <summary>

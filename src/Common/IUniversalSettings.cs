@@ -6,5 +6,8 @@ namespace Termostat.Common.Interfaces
     public interface IUniversalSettings
     {
         string Getbykey(string section, string key);
+
+        // sets a value for this run (e.g. the file chosen in a dialog); the settings file is not changed
+        void Setbykey(string section, string key, string value);
     }
 }

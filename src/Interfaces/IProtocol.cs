@@ -1,9 +1,6 @@
 using System;
 using System.ComponentModel;
 
-using Termostat.Common.Interfaces;
-using Termostat.Common.ParamsDev;
-using Termostat6.ModBus;
 
 namespace Termostat6.Interfaces
 {

@@ -1,5 +1,4 @@
 using System;
-using Termostat;
 using Termostat.Common.Interfaces ;
 
 namespace Termostat6.Interfaces

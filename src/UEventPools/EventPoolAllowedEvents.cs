@@ -8,14 +8,16 @@ namespace EventPoolEnum
         // requests from the pages and models
         GetTime, SynchTime, GetCurrent, SendMin, SendMax,
         GetEventsArhives, GetEventsArhivesRange, GetTopEventsArhives, GetTailEventsArhives, GetRangeEventsArhives,
+        GetArhives, GetArhivesRange, GetTopArhives, GetTailArhives, GetRangeArhives,
+        GetNSArhives, GetNSArhivesRange, GetTopNSArhives, GetTailNSArhives, GetRangeNSArhives,
         // what the protocols and jobs answer
         CalibrateCompleat, JobCalibrateBreak, CMDBreak, CMDCompleat, ConnetionDevBreak, ConnetionDevComleat,
         GetArhivesBreak, GetArhivesComleat, GetCurrentBreak, GetCurrentCompleat, GetDevIDBreak, GetDevIDCompleat,
         GetDiagnosticBreak, GetDiagnosticCompleat, GetEventsArhivesBreak, GetEventsArhivesComleat,
         GetflagBreak, GetflagComleat, GetNSArhivesBreak, GetNSArhivesComleat,
         GetRangeArhivesCompleat, GetRangeBreak, GetRangeEventsArhivesCompleat, GetRangeEventsBreak,
-        GetRangeNSArhivesCompleat, GetRangeNSBreak, GetTimeBreak,
-        OffsetCalibrateBreak, OffsetCalibrateCompleat, OpenFileBreak, OpenFileComleat, ReadSettingsBreak,
+        GetRangeNSArhivesCompleat, GetRangeNSBreak, GetTimeBreak, GetTimeCompleat,
+        OffsetCalibrateBreak, OffsetCalibrateCompleat, OpenFileBreak, OpenFileComleat, ReadSettingsBreak, ReadSettingsCompleat,
         SaveToDevBreak, SaveToDevCompleat, SendMaxBreak, SendMaxCompleat, SendMinBreak, SendMinCompleat,
         SetCMD16Break, SetCMD16Compleat, SetSerNumBreak, SetSerNumCompleat, SetTimeBreak, SetTimeCompleat,
         // status bar, tree marks, element values

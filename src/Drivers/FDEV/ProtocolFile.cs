@@ -9,7 +9,6 @@ using Termostat.Common;
 using Termostat.Common.Interfaces;
 using Termostat6.Common;
 using Termostat6.Data;
-using Termostat6.Exchange;
 using Termostat6.Interfaces;
 using Termostat6.Properties;
 using Termostat6.Unit;
@@ -34,7 +33,7 @@ namespace Termostat6.Drivers.FDEV
         protected override void setport()
         {
             _Device.LoadParams();
-            FileName = _Device.FileName;
+            FileName = _Device.Filename;
         }
 
         protected void setport1()
@@ -70,7 +69,7 @@ namespace Termostat6.Drivers.FDEV
            
             try
             {
-                BinWriter = new BinaryWriter(File.Open(FileName, FileMode.Append));
+                BinWriter = new BinaryWriter(File.Open(FileName, FileMode.Create));
                 BusStatus = "Документ создан " + FileName; ;
             }
             catch
@@ -233,25 +232,25 @@ namespace Termostat6.Drivers.FDEV
 
                 //регистры от ссылок, Установки, Паспорт
                 byte[] block1 = ReadBytesMassiveOffset8(0, Link);
-                if (App.mb.HasError) { isreadOK = false; return; }
+                if (HasError) { isreadOK = false; return; }
 
                 //настройки регулирования, конфигурация
                 byte[] block2 = ReadBytesMassiveOffset8(Link, SettingsRegCount);
-                if (App.mb.HasError) { isreadOK = false; return; }
+                if (HasError) { isreadOK = false; return; }
 
                 //настройки регулирования, конфигурация
                 byte[] block3_1 = ReadBytesMassiveOffset8(Profile1_start, Profile1CRegCount);
-                if (App.mb.HasError) { isreadOK = false; return; }
+                if (HasError) { isreadOK = false; return; }
                 //настройки регулирования, схема
                 byte[] block3_2 = ReadBytesMassiveOffset8(Profile1_start_c, Profile1CCRegCount );
-                if (App.mb.HasError) { isreadOK = false; return; }
+                if (HasError) { isreadOK = false; return; }
 
                 //настройки регулирования, конфигурация
                 byte[] block4_1 = ReadBytesMassiveOffset8(Profile2_start, Profile2CRegCount);
-                if (App.mb.HasError) { isreadOK = false; return; }
+                if (HasError) { isreadOK = false; return; }
                 //настройки регулирования, схема
                 byte[] block4_2 = ReadBytesMassiveOffset8(Profile2_start_c, Profile2CCRegCount);
-                if (App.mb.HasError) { isreadOK = false; return; }
+                if (HasError) { isreadOK = false; return; }
 
 
                 #region упорядочивание массивов
@@ -336,6 +335,7 @@ namespace Termostat6.Drivers.FDEV
             var listitem = CreateHourBuffer();
             if (listitem.Count > 0)
             {
+                DT_Rage = new DateTime[2];
                 DT_Rage[0] = new DateTime(listitem.First().DateAndTime.Ticks);
                 DT_Rage[1] = new DateTime(listitem.Last().DateAndTime.Ticks);
             }
@@ -359,6 +359,7 @@ namespace Termostat6.Drivers.FDEV
             var listitem = CreateNSBuffer();
             if (listitem.Count > 0)
             {
+                DT_Rage = new DateTime[2];
                 DT_Rage[0] = new DateTime(listitem.First().DT.Ticks);
                 DT_Rage[1] = new DateTime(listitem.Last().DT.Ticks);
             }
@@ -382,6 +383,7 @@ namespace Termostat6.Drivers.FDEV
             var listitem = CreateEventsBuffer();
             if (listitem.Count > 0)
             {
+                DT_Rage = new DateTime[2];
                 DT_Rage[0] = new DateTime(listitem.First().DT.Ticks);
                 DT_Rage[1] = new DateTime(listitem.Last().DT.Ticks);
             }
@@ -930,7 +932,7 @@ namespace Termostat6.Drivers.FDEV
 
             work_haserro = false;
             int FileBegionPointer = 1155072;
-            int FileEndPointer = 1208320;
+            int FileEndPointer = 1208319;
             int ArchSize2K = 32;
 
 
@@ -1406,7 +1408,7 @@ namespace Termostat6.Drivers.FDEV
 
         internal void OpenStart_()
         {
-            if (Validate720_openf() == ConnectionType.noConnect_720)
+            if (Validate720_openf() != ConnectionType.File720)
             {
                 isreadOK = false;
                 return;
@@ -1645,9 +1647,9 @@ namespace Termostat6.Drivers.FDEV
                         for (int i = 0; i <5; i++)
 
                         {
-                        if (Value[item.num].isvisible[i])
+                        if (Value.First(it => it.Num == item.num).isvisible[i])
                         {
-                            string val = Value[item.num].Names[i].Replace(" ", string.Empty);
+                            string val = Value.First(it => it.Num == item.num).Names[i].Replace(" ", string.Empty);
                             cfgsr += $" {val,-10}";
                         }
                         }

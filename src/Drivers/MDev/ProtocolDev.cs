@@ -3,18 +3,14 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Text;
 using System.Threading;
 
 using Termostat.Common;
 using Termostat6.Common;
-using Termostat6.Core;
 using Termostat6.Data;
-using Termostat6.Db.Ixvotix;
 using Termostat6.Interfaces;
 using Termostat6.Unit;
 using UEventPools;
-using System.Windows;
 
 #endregion
 
@@ -1280,7 +1276,7 @@ namespace Termostat6.Drivers.MDev
 			{
 			byte[] Data = null;
 
-			Data = GetArhive(null, 7, 1);
+			Data = GetArhive(null, 7, 2);
 
 			if (Data != null)
 				return ArrayConverter.convertarraytoNS(Data);
@@ -1816,7 +1812,7 @@ namespace Termostat6.Drivers.MDev
 			{
 			byte[] Data = null;
 
-			Data = GetArhive(null, 7, 1);
+			Data = GetArhive(null, 7, 0);
 
 			if (Data != null)
 				return ArrayConverter.convertarraytoEventsRecord(Data);
