@@ -31,6 +31,8 @@ namespace Termostat6
         public static Model.Archiv.HourArchModel hourModel;
         public static Model.Archiv.NsArchBaseModel NSModel;
         public static Model.Archiv.EventsRecordArhModel EventsRecordModel;
+        public static Unit.CurrentModel currentModel;
+        public static Model.Diagnostics diagnostics;
 
         /// <summary>
         /// The computed temperatures (T1p / T2p, 1-based: 1 T11, 2 T2, 3 Тпм, 4 ГВС) a contour shows, by [configuration-1][scheme 0..11].
@@ -81,6 +83,8 @@ namespace Termostat6
             hourModel = new Model.Archiv.HourArchModel();
             NSModel = new Model.Archiv.NsArchBaseModel();
             EventsRecordModel = new Model.Archiv.EventsRecordArhModel();
+            currentModel = new Unit.CurrentModel();
+            diagnostics = new Model.Diagnostics();
             base.OnStartup(e);
         }
 

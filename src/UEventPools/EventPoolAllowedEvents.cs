@@ -6,6 +6,7 @@ namespace EventPoolEnum
     public enum EventPoolAllowedEvents
     {
         // requests from the pages and models
+        ConnectToDev, OpenFile, GetSettings, SaveToDev, CreateFile, GetDevID,
         GetTime, SynchTime, GetCurrent, SendMin, SendMax,
         GetEventsArhives, GetEventsArhivesRange, GetTopEventsArhives, GetTailEventsArhives, GetRangeEventsArhives,
         GetArhives, GetArhivesRange, GetTopArhives, GetTailArhives, GetRangeArhives,
