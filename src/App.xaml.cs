@@ -85,6 +85,8 @@ namespace Termostat6
             EventsRecordModel = new Model.Archiv.EventsRecordArhModel();
             currentModel = new Unit.CurrentModel();
             diagnostics = new Model.Diagnostics();
+            // subscribes to the requests before the main window does
+            new Queues.RequestDispatcher();
             base.OnStartup(e);
         }
 

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using Termostat.ContentClasess;
 using Termostat6.Unit;
@@ -59,6 +60,12 @@ namespace Termostat6.Model
         private bool _nAccess;
         public bool nAccess { get { return _nAccess; } set { _nAccess = value; OnPropertyChanged(() => nAccess); } }
 
+        private DateTime _CurrentDtime;
+        /// <summary>
+        /// Время прибора, прочитанное последним.
+        /// </summary>
+        public DateTime CurrentDtime { get { return _CurrentDtime; } set { _CurrentDtime = value; OnPropertyChanged(() => CurrentDtime); } }
+
         private long _showId;
         public long showId { get { return _showId; } set { _showId = value; OnPropertyChanged(() => showId); } }
 
@@ -89,6 +96,26 @@ namespace Termostat6.Model
         public void mask_ns_new(uint value)
         {
             mask_ns_out1.Value = (int)value;
+        }
+
+        /// <summary>
+        /// Изменить Тсмены в часах и минутах.
+        /// </summary>
+        public void Period()
+        {
+            var period = new HourMinuteModel(Time_Pump.Value);
+            if (new Win.PeriodEdit { DataContext = period }.ShowDialog() == true)
+                Time_Pump.Value = period.TotalSeconds;
+        }
+
+        /// <summary>
+        /// Изменить маску НС, по которой срабатывает дискретный выход.
+        /// </summary>
+        public void DoutEdit()
+        {
+            var edit = new Win.DoutMaskEdit(mask_ns_out1.Value);
+            if (edit.ShowDialog() == true)
+                mask_ns_out1.Value = edit.Mask;
         }
     }
 }

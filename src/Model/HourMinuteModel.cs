@@ -13,5 +13,9 @@ namespace Termostat6.Model
         }
 
         public int TotalSeconds { get; private set; }
+
+        // поля окна Win.PeriodEdit
+        public int Hours { get { return TotalSeconds / 3600; } set { TotalSeconds = value * 3600 + Minutes * 60; } }
+        public int Minutes { get { return TotalSeconds / 60 % 60; } set { TotalSeconds = Hours * 3600 + value * 60; } }
     }
 }

@@ -33,6 +33,9 @@ namespace Termostat6.Tree
                 Page(contour, "Корректор", D(contour, 4), () => new Corector(), c.corrector);
                 Page(contour, "Реле", c.relay.ID, () => new Relay(), c.relay);
             }
+            Page(general, "Общие", D(general, 1), () => new General(), null);
+            Page(general, "Сервис", D(general, 4), () => new Service(), null);
+            Page(DTm.Root, "Диагностика", D(DTm.Root, 5), () => new Diagnostica(), App.diagnostics);
         }
 
         private static long D(TreeNode<TNode> parent, int m)

@@ -11,6 +11,7 @@ namespace EventPoolEnum
         GetEventsArhives, GetEventsArhivesRange, GetTopEventsArhives, GetTailEventsArhives, GetRangeEventsArhives,
         GetArhives, GetArhivesRange, GetTopArhives, GetTailArhives, GetRangeArhives,
         GetNSArhives, GetNSArhivesRange, GetTopNSArhives, GetTailNSArhives, GetRangeNSArhives,
+        SetTime, SetSerNum, GetDiagnostic, CMD, CMD_Delete, Calibrate, OffsetCalibrate, SetCMD16,
         // what the protocols and jobs answer
         CalibrateCompleat, JobCalibrateBreak, CMDBreak, CMDCompleat, ConnetionDevBreak, ConnetionDevComleat,
         GetArhivesBreak, GetArhivesComleat, GetCurrentBreak, GetCurrentCompleat, GetDevIDBreak, GetDevIDCompleat,
@@ -21,6 +22,7 @@ namespace EventPoolEnum
         OffsetCalibrateBreak, OffsetCalibrateCompleat, OpenFileBreak, OpenFileComleat, ReadSettingsBreak, ReadSettingsCompleat,
         SaveToDevBreak, SaveToDevCompleat, SendMaxBreak, SendMaxCompleat, SendMinBreak, SendMinCompleat,
         SetCMD16Break, SetCMD16Compleat, SetSerNumBreak, SetSerNumCompleat, SetTimeBreak, SetTimeCompleat,
+        CreateFileBreak, CreateFileCompleat,
         // status bar, tree marks, element values
         OnStatusBarArchProgress, OnStatusBarMsgCame, HasChanged, HasError, IDSet, eItHasValueEvent, eSetValueEvent
     }

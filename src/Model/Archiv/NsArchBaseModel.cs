@@ -93,6 +93,11 @@ namespace Termostat6.Model.Archiv
                 App.Eventpool.FireEvent(EventPoolEnum.EventPoolAllowedEvents.GetNSArhives.ToString());
         }
 
+        internal void Update()
+        {
+            OnPropertyChanged(() => Result);
+        }
+
         internal void GetTopArhives()
         {
             LoadArhiveNow = true;

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 
-using Termostat6.UIWindows;
 using Termostat6.Model;
 namespace Termostat6.View._720
 {

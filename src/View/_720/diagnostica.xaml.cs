@@ -1,6 +1,4 @@
 using Termostat.Common.Interfaces;
-using Termostat.Navigation;
-using Termostat6.Common;
 using Termostat6.Model;
 using UEventPools;
 

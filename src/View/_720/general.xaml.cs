@@ -1,4 +1,3 @@
-using Termostat.Navigation;
 using Termostat6.Model;
 
 namespace Termostat6.View._720
