@@ -3,7 +3,11 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Data;
+using System.Windows.Input;
+using CommandSample;
+using EventPoolEnum;
 using Termostat6.Builder;
+using Termostat6.Data;
 using Termostat6.View._720;
 
 namespace Termostat6.Tree
@@ -18,9 +22,14 @@ namespace Termostat6.Tree
 
         public DevTreeModel DTm { get; set; }
 
+        // re-read the settings; write them to the device (a device connection only); the device's ID ("О приборе")
+        private readonly ICommand getSettings = new DelegateCommand(() => Request("Чтение настроек", EventPoolAllowedEvents.GetSettings), null);
+        private readonly ICommand setSettings = new DelegateCommand(() => Request("Запись настроек в прибор", EventPoolAllowedEvents.SaveToDev), o => App.CTi == 0);
+        public ICommand AboutDevCommand { get; } = new DelegateCommand(() => Request("Чтение данных о приборе", EventPoolAllowedEvents.GetDevID), o => App.CTi == 0);
+
         public Tree_Builder()
         {
-            DTm = new DevTreeModel(new DevTNode { Name = "Прибор 720", Id = 0xA0B0, IsExpanded = true });
+            DTm = new DevTreeModel(new DevTNode { Name = "Прибор 720", Id = 0xA0B0, IsExpanded = true, SerNum = App.GMModel.SN });
             var general = Group("Общие настройки", 0xA0B0C0);
             Page(general, "Датчики", D(general, 2), () => new Sensors(), null);
             Page(general, "Схемы", D(general, 3), () => new ShemaControl(), null);
@@ -33,6 +42,10 @@ namespace Termostat6.Tree
                 Page(contour, "Корректор", D(contour, 4), () => new Corector(), c.corrector);
                 Page(contour, "Реле", c.relay.ID, () => new Relay(), c.relay);
             }
+            Page(DTm.Root, "Текущие значения", D(DTm.Root, 1), () => new Current(), App.currentModel);
+            Page(DTm.Root, "Часовой архив", D(DTm.Root, 2), () => new HourlyArchives(), App.hourModel);
+            Page(DTm.Root, "Архив НС", D(DTm.Root, 3), () => new NSArchives(), App.NSModel);
+            Page(DTm.Root, "Журнал событий", D(DTm.Root, 4), () => new EventsArchives(), App.EventsRecordModel);
         }
 
         private static long D(TreeNode<TNode> parent, int m)
@@ -42,7 +55,15 @@ namespace Termostat6.Tree
 
         private TreeNode<TNode> Group(string name, long id)
         {
-            return DTm.Root.Add(new NodeTNode { Name = name, Id = id, IsExpanded = true });
+            var node = new NodeTNode { Name = name, Id = id, IsExpanded = true, GetSettingsCommand = getSettings, SetSettingsCommand = setSettings };
+            node.Dowork(Works.nAccess, App.GMModel.nAccess, "");
+            return DTm.Root.Add(node);
+        }
+
+        private static void Request(string text, EventPoolAllowedEvents request)
+        {
+            App.Eventpool.FireEvent(EventPoolAllowedEvents.OnStatusBarMsgCame.ToString(), new UEventPools.ElementEventArgs(text));
+            App.Eventpool.FireEvent(request.ToString());
         }
 
         /// <summary>

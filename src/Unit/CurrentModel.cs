@@ -60,6 +60,7 @@ namespace Termostat6.Unit
         internal void Clear()
         {
             Selected1 = true;
+            if (qHArchive == null) return;
             qHArchive.hArchive1.Clear();
             qHArchive.hArchive2.Clear();
             qHArchive.hArchive0.Clear();

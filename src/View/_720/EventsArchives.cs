@@ -1,13 +1,6 @@
-using System.Drawing.Printing;
 using System.Windows;
 using System.Windows.Controls;
-using Termostat.Common.Interfaces;
 using Termostat6.Model.Archiv;
-using System.Drawing.Imaging;
-using Bitmap = System.Windows.Media.Imaging.BitmapImage;
-using Image = System.Drawing.Image;
-using System.Drawing;
-using Termostat6.ViewModel_and_XML;
 
 namespace Termostat6.View._720
 {
