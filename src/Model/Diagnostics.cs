@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using Termostat.Common.Interfaces;
 using Termostat.ContentClasess;
 using Termostat6.Unit;
@@ -16,16 +17,17 @@ namespace Termostat6.Model
         public Diagnostics()
         {
             AIs = new[] { new Kalibpoint(1), new Kalibpoint(2) };
-            curDatT = new CurDatTSteam[5];
+            curDatT = new ObservableCollection<CurDatTSteam>();
             for (int i = 0; i < 5; i++)
-                curDatT[i] = new CurDatTSteam(i + 1);
+                curDatT.Add(new CurDatTSteam(i + 1));
             SerNum = new EXTContent<string> { Name = "Заводской номер", UndoValue = new Stack<string>(), RedoValue = new Stack<string>() };
             K = new uint[6];
             Rref = new float[2];
         }
 
         public Kalibpoint[] AIs { get; set; }
-        public CurDatTSteam[] curDatT { get; set; }
+        // DataConvert.FromL заменяет датчики по одному: таблица видит каждую замену
+        public ObservableCollection<CurDatTSteam> curDatT { get; set; }
         /// <summary>
         /// Ток АЦП, мА.
         /// </summary>

@@ -47,7 +47,7 @@ namespace Termostat6.Queues {
 			On(E.GetDevIDCompleat, GetDevIDCompleat);
 			Warn(E.GetDevIDBreak, "Сведения о приборе не прочитаны");
 
-			On(E.GetTime, (s, e) => BlockingQueue.Add(new JobGetTime()));
+			On(E.GetTime, (s, e) => { App.CurrentDtime = DateTime.MinValue; BlockingQueue.Add(new JobGetTime()); });
 			On(E.SynchTime, SynchTime);
 			On(E.SetTime, (s, e) => { long ticks = (long)Param(e); Add("Set Time", () => App.protocolDev.SetTime(ticks), App.protocolDev.SetTimeCompleat, E.SetTimeBreak, 600000); });
 			On(E.GetTimeCompleat, GetTimeCompleat);

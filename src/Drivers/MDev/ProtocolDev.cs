@@ -2424,7 +2424,7 @@ namespace Termostat6.Drivers.MDev
 			commandsend = true;
 			try
 				{
-				CMD_((byte)argument, 0);
+				commandsend = CMD_((byte)argument, 0);
 				}
 			catch
 				{
@@ -2459,12 +2459,12 @@ namespace Termostat6.Drivers.MDev
 				{
 				if (argument == 0)
 					{
-					CMD2();
+					commandsend = CMD2();
 
 					}
 				else
 					{
-					CMD20();
+					commandsend = CMD20();
 					}
 				}
 			catch
@@ -2697,6 +2697,7 @@ namespace Termostat6.Drivers.MDev
 		/// </summary>
 		internal void SetSerNum(string argument)
 			{
+			snum = null;
 			Open_();
 			try
 				{
