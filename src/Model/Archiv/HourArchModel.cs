@@ -1,61 +1,17 @@
-using System;
 using System.Collections.Generic;
 using Microsoft.Research.DynamicDataDisplay.DataSources;
-using Termostat.ContentClasess;
-using Termostat6.Common;
 using Termostat6.Data;
 using Termostat6.Unit;
-using UEventPools;
+using E = EventPoolEnum.EventPoolAllowedEvents;
 
 namespace Termostat6.Model.Archiv
 {
-    public class HourArchModel : BaseModel
+    public class HourArchModel : ArchModel
     {
         public HourArchModel()
+            : base("Чтение часового архива", E.GetArhives, E.GetArhivesRange, E.GetTopArhives, E.GetTailArhives, E.GetRangeArhives)
         {
             qHArchive = new List<HArchiveL>().FromL(null);
-            ReadCount = new IntContent(2, "Кол-во", 1, 1500);
-            ReadCount.OnlyOneStep = true;
-            ReadCount.NeedShowLamp = false;
-            IsRangeUse = false;
-            Begin = DateTime.Now;
-            End = DateTime.Now;
-            LoadArhiveNow = false;
-        }
-
-        private bool _LoadArhiveNow;
-        public bool LoadArhiveNow
-        {
-            get { return _LoadArhiveNow; }
-            set { _LoadArhiveNow = value; if (value) App.Cancellation = false; else App.Cancellation = true; OnPropertyChanged(() => LoadArhiveNow); }
-        }
-
-        protected DateTime _Begin;
-        public DateTime Begin
-        {
-            get { return _Begin; }
-            set { _Begin = value; OnPropertyChanged(() => Begin); }
-        }
-
-        protected DateTime _End;
-        public DateTime End
-        {
-            get { return _End; }
-            set { _End = value; OnPropertyChanged(() => End); }
-        }
-
-        private IntContent _ReadCount;
-        public IntContent ReadCount
-        {
-            get { return _ReadCount; }
-            set { _ReadCount = value; OnPropertyChanged(() => ReadCount); }
-        }
-
-        private bool _IsRangeUse;
-        public bool IsRangeUse
-        {
-            get { return _IsRangeUse; }
-            set { _IsRangeUse = value; OnPropertyChanged(() => IsRangeUse); }
         }
 
         #region Properties
@@ -76,51 +32,6 @@ namespace Termostat6.Model.Archiv
 
         #endregion
         #region Methods
-
-        internal void GetArhives()
-        {
-            if (LoadArhiveNow)
-            {
-                LoadArhiveNow = false;
-                return;
-            }
-            LoadArhiveNow = true;
-            App.Eventpool.FireEvent(EventPoolEnum.EventPoolAllowedEvents.OnStatusBarMsgCame.ToString(), new ElementEventArgs("Чтение часового архива"));
-            if (_IsRangeUse)
-            {
-                DateTime startDateTime = new DateTime(Begin.Ticks);
-                startDateTime = startDateTime.AddSeconds(-1 * startDateTime.Second);
-
-                DateTime endDateTime = new DateTime(End.Ticks);
-                endDateTime = endDateTime.AddSeconds(-1 * endDateTime.Second);
-                endDateTime = endDateTime.AddSeconds(59);
-                Arhparam arh = new Arhparam();
-                arh.IsRangeUse = _IsRangeUse;
-                arh.StartHour = startDateTime;
-                arh.StopHour = endDateTime;
-
-                App.Eventpool.FireEvent(EventPoolEnum.EventPoolAllowedEvents.GetArhivesRange.ToString(), new ElementEventArgs(arh));
-            }
-            else
-                App.Eventpool.FireEvent(EventPoolEnum.EventPoolAllowedEvents.GetArhives.ToString());
-        }
-
-        internal void GetTopArhives()
-        {
-            LoadArhiveNow = true;
-            App.Eventpool.FireEvent(EventPoolEnum.EventPoolAllowedEvents.GetTopArhives.ToString(), new ElementEventArgs(ReadCount.Value));
-        }
-
-        internal void GetTailArhives()
-        {
-            LoadArhiveNow = true;
-            App.Eventpool.FireEvent(EventPoolEnum.EventPoolAllowedEvents.GetTailArhives.ToString(), new ElementEventArgs(ReadCount.Value));
-        }
-
-        internal void GetRange()
-        {
-            App.Eventpool.FireEvent(EventPoolEnum.EventPoolAllowedEvents.GetRangeArhives.ToString());
-        }
 
         // таблицы ProtocolFile: 0, 1 — температуры контуров 1 и 2, 2, 3 — реле; пустые не выводятся
         private IEnumerable<int> Tables()
