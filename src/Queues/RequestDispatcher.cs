@@ -37,7 +37,7 @@ namespace Termostat6.Queues {
 			On(E.ReadSettingsCompleat, ReadSettingsCompleat);
 			On(E.ReadSettingsBreak, (s, e) => { if (firstRead) NoConnection("Настройки не прочитаны"); else Warn("Настройки не прочитаны"); });
 			On(E.SaveToDev, (s, e) => Add("Save To Dev", App.protocolDev.SaveToDev, App.protocolDev.SaveToDevCompleat, E.SaveToDevBreak, 30000));
-			On(E.SaveToDevCompleat, (s, e) => { Done(); App.ErrorReportMSG("Настройки записаны в прибор", "", MsgType.Info); });
+			On(E.SaveToDevCompleat, (s, e) => { UI(() => { foreach (var c in App.Сontours) c.FlagClear(); }); Done(); App.ErrorReportMSG("Настройки записаны в прибор", "", MsgType.Info); });
 			On(E.SaveToDevBreak, (s, e) => Warn(App.protocolDev.WriteResult == -3 ? "Запись настроек в прибор запрещена"
 				: App.protocolDev.WriteResult == -1 ? "Настройки прибора не отличаются от записываемых" : "Настройки в прибор не записаны"));
 			On(E.CreateFile, CreateFile);

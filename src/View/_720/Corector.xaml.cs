@@ -49,6 +49,7 @@ namespace Termostat6.View._720
 
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
+            ((Model.CorrectorModel)DataContext).OnShemUpdate();
         }
 
         private void UserControl_Unloaded(object sender, RoutedEventArgs e)
