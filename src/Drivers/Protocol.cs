@@ -172,9 +172,10 @@ namespace Termostat6.Drivers
             commandsend = false;
         }
 
-        private static bool ArhivRead<T>(List<T> buffer)
+        // документ без записей — пустой архив; ERRNO касается только обмена с прибором
+        private bool ArhivRead<T>(List<T> buffer)
         {
-            return ((buffer != null) && (buffer.Count != 0)) || (App.mb.ERRNO == -4);
+            return ((buffer != null) && ((buffer.Count != 0) || (this is FDEV.ProtocolFile))) || (App.mb.ERRNO == -4);
         }
 
         private static void Fire(bool ok, E compleat, E fail)

@@ -52,7 +52,8 @@ namespace Termostat6.Queues {
 			On(E.SetTime, (s, e) => { long ticks = (long)Param(e); Add("Set Time", () => App.protocolDev.SetTime(ticks), App.protocolDev.SetTimeCompleat, E.SetTimeBreak, 600000); });
 			On(E.GetTimeCompleat, GetTimeCompleat);
 			Warn(E.GetTimeBreak, "Время прибора не прочитано");
-			On(E.SetTimeCompleat, (s, e) => Done());
+			// после установки часы прибора читаются заново
+			On(E.SetTimeCompleat, (s, e) => App.Eventpool.FireEvent(E.GetTime.ToString()));
 			Warn(E.SetTimeBreak, "Время прибора не установлено");
 
 			On(E.GetCurrent, (s, e) => { if (polling) Done(); else { polling = true; BlockingQueue.Add(CurrentJob()); } });
@@ -85,11 +86,11 @@ namespace Termostat6.Queues {
 			Warn(E.SendMinBreak, "Градуировка не выполнена");
 			Warn(E.SendMaxBreak, "Градуировка не выполнена");
 
-			On(E.GetArhives, (s, e) => { Protocol p = Proto(); Add("Get Arhives", p.GetArhives, p.GetArhivesCompleat, E.GetArhivesBreak, 600000); });
+			On(E.GetArhives, (s, e) => { Protocol p = Proto(); Add("Get Arhives", p.GetArhives, p.GetArhivesCompleat, E.GetArhivesBreak, HourlyTimeout()); });
 			On(E.GetArhivesRange, (s, e) => {
 				Protocol p = Proto();
 				Arhparam arh = e.EventConvertArhP();
-				Add("Get Arhives With Border", () => p.GetArhivesWithBorder(arh), p.GetArhivesCompleat, E.GetArhivesBreak, 600000);
+				Add("Get Arhives With Border", () => p.GetArhivesWithBorder(arh), p.GetArhivesCompleat, E.GetArhivesBreak, HourlyTimeout());
 			});
 			On(E.GetTopArhives, (s, e) => BlockingQueue.Add(new JobGetTopArhives(Param(e))));
 			On(E.GetTailArhives, (s, e) => BlockingQueue.Add(new JobGetTailArhives(Param(e))));
@@ -266,6 +267,11 @@ namespace Termostat6.Queues {
 			DateTime[] range = Proto().DT_Rage;
 			UI(() => set(range[0], range[1]));
 			Done();
+		}
+
+		// прибор: 4336 записей по 519 байт линии (обмен 16 + 3 + 152 + 2 байт с тем же запасом ×3, что у архива НС и журнала); документ — 600000 мс
+		private static int HourlyTimeout( ) {
+			return App.CTi == 0 ? App.GetWaitTime(4336 * 519) : 600000;
 		}
 
 		private static Protocol Proto( ) {
