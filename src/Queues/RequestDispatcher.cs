@@ -202,7 +202,7 @@ namespace Termostat6.Queues {
 			return new JobCall("Get Current", App.protocolDev.GetCurrent, App.protocolDev.GetCurrentCompleat, E.GetCurrentBreak, 10000);
 		}
 
-		// новое показание: в начало таблиц контуров и реле, в конец сводной; хранится PointCount последних;
+		// новое показание: в начало таблиц контуров и реле, в конец сводной и графиков ДТ1..ДТ4; хранится PointCount последних;
 		// пока опрос идёт (LoadArhiveNow), следующее — через InterrogationPeriod секунд
 		private void GetCurrentCompleat(object sender, EventArgs e) {
 			CurrentL current = App.protocolDev.current;
@@ -219,6 +219,12 @@ namespace Termostat6.Queues {
 				Trim(m.qHArchive.hArchive2, count, false);
 				Trim(m.qHArchive.hArchiveR1, count, false);
 				Trim(m.qHArchive.hArchiveR2, count, false);
+				HCurrent h = m.qHArchive.hArchive0[m.qHArchive.hArchive0.Count - 1];
+				var series = new[] { m.Value1, m.Value2, m.Value3, m.Value4 };
+				for (int i = 0; i < series.Length; i++) {
+					series[i].Collection.Add(new GraphPoint(h.DT, h.T[i]));
+					Trim(series[i].Collection, count, true);
+				}
 				period = m.InterrogationPeriod.Value;
 			});
 			Done();

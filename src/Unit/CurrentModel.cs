@@ -1,3 +1,5 @@
+using Microsoft.Research.DynamicDataDisplay.DataSources;
+
 namespace Termostat6.Unit
 {
     public class CurrentModel: BaseModel
@@ -16,6 +18,12 @@ namespace Termostat6.Unit
         }
         public Termostat.ContentClasess.IntContent InterrogationPeriod { get; set; }
         public Termostat.ContentClasess.IntContent PointCount { get; set; }
+
+        // графики ДТ1..ДТ4 сводной таблицы: заполняются (Collection) в потоке окна, сами источники не заменяются
+        public ObservableDataSource<GraphPoint> Value1 { get; } = new ObservableDataSource<GraphPoint>();
+        public ObservableDataSource<GraphPoint> Value2 { get; } = new ObservableDataSource<GraphPoint>();
+        public ObservableDataSource<GraphPoint> Value3 { get; } = new ObservableDataSource<GraphPoint>();
+        public ObservableDataSource<GraphPoint> Value4 { get; } = new ObservableDataSource<GraphPoint>();
 
 
         private bool _IsPeriod;
@@ -60,6 +68,8 @@ namespace Termostat6.Unit
         internal void Clear()
         {
             Selected1 = true;
+            foreach (var series in new[] { Value1, Value2, Value3, Value4 })
+                series.Collection.Clear();
             if (qHArchive == null) return;
             qHArchive.hArchive1.Clear();
             qHArchive.hArchive2.Clear();

@@ -14,6 +14,14 @@ namespace Termostat6.View._720
             InitializeComponent();
         }
 
+        // точки графиков: время по оси дат, температура
+        private void UserControl_Loaded(object sender, RoutedEventArgs e)
+        {
+            var model = (Termostat6.Unit.CurrentModel)DataContext;
+            foreach (var series in new[] { model.Value1, model.Value2, model.Value3, model.Value4 })
+                series.SetXYMapping(ci => new Point(dateAxis1.ConvertToDouble(ci.Date), ci.Value));
+        }
+
         private void StartStop_Click(object sender, RoutedEventArgs e)
         {
            ((Termostat6.Unit.CurrentModel)DataContext).GetCurrent();
