@@ -1393,7 +1393,7 @@ namespace Termostat6.Data
                 value.Setnewdins((int)_from.inp_logic);
             if (_from.fun_inp > 2 || (int)_from.fun_inp < 0)
             {
-                value.Setfuns(0);
+                value.Setnewfuns(0);
                 value.fun.HasChanged = true;
             }
             else

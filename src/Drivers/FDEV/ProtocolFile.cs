@@ -191,7 +191,7 @@ namespace Termostat6.Drivers.FDEV
         internal override void ReadSettings()
         {
             //чтени установок и настроек единовременным запросом
-            Open_();
+            if (!Open_()) { isreadOK = false; return; }
             try
             {
                 //Резиствры получаются из карты протокола
@@ -661,7 +661,7 @@ namespace Termostat6.Drivers.FDEV
             List<HArchiveL> _main = new List<HArchiveL>();
             List<HArchiveL> _temp = new List<HArchiveL>();
 
-            Open_();
+            if (!Open_()) throw new IOException("Документ не открыт " + Device.Filename);
             int const_read = 8;
             int StepCount = (FileEndPointer - FileBegionPointer) / ArchSize2K - 1;
             int HalfArchStep = StepCount / 2;
@@ -800,7 +800,7 @@ namespace Termostat6.Drivers.FDEV
             List<NSL> _main = new List<NSL>();
             List<NSL> _temp = new List<NSL>();
 
-            Open_();
+            if (!Open_()) throw new IOException("Документ не открыт " + Device.Filename);
             int const_read = 8;
             int StepCount = (FileEndPointer - FileBegionPointer) / ArchSize2K - 1;
             int HalfArchStep = StepCount / 2;
@@ -939,7 +939,7 @@ namespace Termostat6.Drivers.FDEV
             List<AdmEventsRecordL> _main = new List<AdmEventsRecordL>();
             List<AdmEventsRecordL> _temp = new List<AdmEventsRecordL>();
 
-            Open_();
+            if (!Open_()) throw new IOException("Документ не открыт " + Device.Filename);
             int const_read = 8;
             int StepCount = (FileEndPointer - FileBegionPointer) / ArchSize2K - 1;
             int HalfArchStep = StepCount / 2;
@@ -1309,7 +1309,7 @@ namespace Termostat6.Drivers.FDEV
                 File.Create(name).Close();
             }
 
-            OpenW(name);
+            if (!OpenW(name)) throw new IOException("Документ не создан " + name);
 
             BinWriter.Write(BinArray);
 

@@ -2628,11 +2628,11 @@ namespace Termostat6.Drivers.MDev
 			if ((devDt.Minute >= 16) && (devDt.Minute <= 45) && cantdo)
 				{
 				CMD51res = true;
-				if (!App.ErrorReportMSG("Коррекция времени на величину более ±15 мин, в интервале от чч: 16 до чч: 45 текущего\nпотребует удаления архивов и очистки счетчиков\n продолжить", "", Termostat.Common.Interfaces.MsgType.Question))
-					{
-					timeset = 0;
-					return;
-					}
+				}
+			else if (!App.ErrorReportMSG("Коррекция времени на величину более ±15 мин, в интервале от чч: 16 до чч: 45 текущего\nпотребует удаления архивов и очистки счетчиков\n продолжить", "", Termostat.Common.Interfaces.MsgType.Question))
+				{
+				timeset = 0;
+				return;
 				}
 
 			TimeSpan spandiff = ldt - devDt;

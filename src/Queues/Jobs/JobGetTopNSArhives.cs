@@ -20,6 +20,7 @@ namespace Termostat6.Queues.Jobs {
 			bool		is_task_stoped = false;
 			try {
 				if (Task.WaitAny(new[] { task, Task.Delay(600000) }) == 0) {
+					task.Wait();
 					is_task_stoped = true;
 					BarsBlueTooth.Queues.BlockingQueue.are.Set();
 					proto.GetTopNSArhivesCompleat();
