@@ -56,7 +56,7 @@ namespace Termostat_2K.Calandar
                 return new C_Day { Day = date.Day, Mode = 3, Text = range.getString() };
             var dow = date.DayOfWeek;
             int eco2 = model.Emodes2.type_Eco.Value;
-            if ((eco2 == 1 && (dow == DayOfWeek.Saturday || dow == DayOfWeek.Sunday)) || (eco2 == 2 && dow == DayOfWeek.Sunday))
+            if ((eco2 == 2 && (dow == DayOfWeek.Saturday || dow == DayOfWeek.Sunday)) || (eco2 == 1 && dow == DayOfWeek.Sunday))
                 return new C_Day { Day = date.Day, Mode = 2, Text = model.Emodes2.getString() };
             int eco1 = model.Emodes1.type_Eco.Value;
             if (eco1 == 3 || (eco1 == 2 && dow != DayOfWeek.Sunday) || (eco1 == 1 && dow != DayOfWeek.Saturday && dow != DayOfWeek.Sunday))

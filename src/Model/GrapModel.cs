@@ -650,7 +650,7 @@ namespace Termostat6.Model
                     float T2_min = Basis.Tn.Value;
                     float T2_max = Basis.T11.Value;
                     String format = "{0:#0.#}";
-                    FloatContent tmp_gg = new FloatContent(value_, name, T2_min, T2_max, format, indexarray++);
+                    FloatContent tmp_gg = new FloatContent(value_, name, T2_min, T2_max, format, 16+i+1);
                     Values[i + 1].Point21 = tmp_gg;
                     Values[i + 1].pont21Base = (int)Math.Round(defaultvalue[i + 4]);
                 }
@@ -938,6 +938,8 @@ namespace Termostat6.Model
                 Values[i].Point11.eHAS_Error -= Item_eHAS_Error;
                 Values[i].Point21.eHAS_Error -= Item_eHAS_Error;
             }
+            UnSubscribe();
+            TUNsubscribe();
         }
         protected virtual void Item1_eHAS_Changed(object sender, ElementEventArgs eventArgs)
         {

@@ -699,6 +699,7 @@ namespace Termostat6.Model
                 }
                 catch { }
             }
+            Unsubscribe();
         }
         #region OLD
         protected bool isitchanged()
@@ -891,6 +892,16 @@ namespace Termostat6.Model
                 ((IntContent)Contens[_Ais_]).eHAS_Error -= Item_eHAS_Error;
             }
             catch { }
+            try
+            {
+                ((IntContent)Contens[_type_reset_]).eHAS_Changed -= Item_eHAS_Changed;
+            }
+            catch { }
+            try
+            {
+                ((IntContent)Contens[_type_reset_]).eHAS_Error -= Item_eHAS_Error;
+            }
+            catch { }
            
         }
         /// <summary>
@@ -914,6 +925,8 @@ namespace Termostat6.Model
             ((FloatContent)Contens[_Pmax_]).eHAS_Error += Item_eHAS_Error;
             ((IntContent)Contens[_Ais_]).eHAS_Changed += Item_eHAS_Changed;
             ((IntContent)Contens[_Ais_]).eHAS_Error += Item_eHAS_Error;           
+            ((IntContent)Contens[_type_reset_]).eHAS_Changed += Item_eHAS_Changed;
+            ((IntContent)Contens[_type_reset_]).eHAS_Error += Item_eHAS_Error;
           
         }
 

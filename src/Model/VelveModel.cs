@@ -379,7 +379,7 @@ namespace Termostat6.Model
                             break;
 
                         case _Vel_:
-                        if (((IntContent)content).Value == App.Сontours[getothernum() ].velveModel.Vel.Value)
+                        if (((IntContent)content).Value != 0 && ((IntContent)content).Value == App.Сontours[getothernum() ].velveModel.Vel.Value)
                         {
                             ((IntContent)content).HasError = true;
                             this.HASError_2[_Vel_] = true;

@@ -76,6 +76,7 @@ namespace Termostat6.Unit
             qHArchive.hArchive0.Clear();
             qHArchive.hArchiveR1.Clear();
             qHArchive.hArchiveR2.Clear();
+            CanExport = false;
         }
         private QHCurrent _qHArchive;
         public QHCurrent qHArchive
@@ -104,7 +105,7 @@ namespace Termostat6.Unit
                     if (qHArchive == null)
                     {
                         CanExport = false;
-                        return;
+                        OnPropertyChanged(() => Selected1); OnPropertyChanged(() => TVis); return;
                     }
                     qHArchive.Current = qHArchive.hArchive1;
                     if (qHArchive.hArchive1 == null)
@@ -129,7 +130,7 @@ namespace Termostat6.Unit
                     if (qHArchive == null)
                     {
                         CanExport = false;
-                        return;
+                        OnPropertyChanged(() => Selected2); OnPropertyChanged(() => TVis); return;
                     }
                     qHArchive.Current = qHArchive.hArchive2;
                     if (qHArchive.hArchive2 == null)
@@ -154,7 +155,7 @@ namespace Termostat6.Unit
                 if (qHArchive == null)
                 {
                     CanExport = false;
-                    return;
+                    OnPropertyChanged(() => Selected3); OnPropertyChanged(() => TVis); return;
                 }
                     qHArchive.CurrentR =qHArchive?.hArchiveR1;
                     if (qHArchive.hArchiveR1 == null)
@@ -178,7 +179,7 @@ namespace Termostat6.Unit
                     if (qHArchive == null)
                     {
                         CanExport = false;
-                        return;
+                        OnPropertyChanged(() => Selected4); OnPropertyChanged(() => TVis); return;
                     }
                     qHArchive.CurrentR = qHArchive.hArchiveR2;
                     if (qHArchive.hArchiveR2 == null)

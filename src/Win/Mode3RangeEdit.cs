@@ -34,10 +34,17 @@ namespace Termostat6.Win
        
         private void Button_Click(object sender, RoutedEventArgs e)
         {
-            this.IsNonCloseButtonClicked = true;
             if (this.Model.Value.HasError == true)
             {
                 App.ErrorReportMSG("Поля содержат ошибки", "", MsgType.Warning); return; 
+            }
+            if (this.Model.Value.Begin.Year == DateTime.MinValue.Year || this.Model.Value.End.Year == DateTime.MinValue.Year)
+            {
+                this.IsNonCloseButtonClicked = true;
+                this.DialogResult = true;
+                this.Close();
+                this.Model.Value.SetItHasValue(false);
+                return;
             }
             if( this.Model.Value.Begin > new  DateTime(2099,12,31) || this.Model.Value.Begin <  new DateTime(2000,1,1))
             {
@@ -52,14 +59,6 @@ namespace Termostat6.Win
 
             }
 
-
-            if (this.Model.Value.Begin.Year == DateTime.MinValue.Year || this.Model.Value.End.Year == DateTime.MinValue.Year)
-            {
-                this.DialogResult = true;
-                this.Close();
-                this.Model.Value.SetItHasValue(false);
-                return;
-            }
             if (this.Model.Value.Begin > this.Model.Value.End)
             {
                 if (App.ErrorReportMSG("Дата окончания меньше даты начала.\nПоменять местами", "", MsgType.Question) == false)
@@ -70,6 +69,7 @@ namespace Termostat6.Win
                 return;
             }
             this.Model.Value.SetItHasValue(true);
+            this.IsNonCloseButtonClicked = true;
             this.DialogResult = true;
             this.Close();
             

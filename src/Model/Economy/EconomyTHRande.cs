@@ -402,14 +402,14 @@ namespace Termostat6.Model.Economy
             Teco.eHAS_Changed += new EXTContent<float>.ContentChangedHandler(item_eHAS_Changed);
             try
             {
-                this.H.eHAS_Error += new EXTContent<int>.ContentErrorHandler(item_eHAS_Error);
+                this.H.eHAS_Error -= new EXTContent<int>.ContentErrorHandler(item_eHAS_Error);
             }
             catch
             {
             }
             try
             {
-                this.H.eHAS_Changed += new EXTContent<int>.ContentChangedHandler(item_eHAS_Changed);
+                this.H.eHAS_Changed -= new EXTContent<int>.ContentChangedHandler(item_eHAS_Changed);
             }
             catch
             {
@@ -835,6 +835,7 @@ namespace Termostat6.Model.Economy
             {
             }
             _ItHasValue = value.ItHasValue;
+            _Prev_ItHasValue = _ItHasValue;
 
             OnPropertyChanged(() => ItHasValue);
         }
@@ -925,9 +926,9 @@ namespace Termostat6.Model.Economy
             get { return _Teco; }
             set
             {
+                OnPropertyChanging(()=>Teco);
                 _Teco = value;
                 OnPropertyChanged(() => Teco);
-                OnPropertyChanging(()=>Teco);
             }
         }
         #endregion  Свойство Teco
@@ -941,9 +942,9 @@ namespace Termostat6.Model.Economy
             get { return _H; }
             set
             {
+                OnPropertyChanging(()=>H);
                 _H = value;
                 OnPropertyChanged(() => H);
-                OnPropertyChanging(()=>H);
             }
         }
         #endregion  Свойство H

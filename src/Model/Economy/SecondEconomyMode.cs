@@ -359,13 +359,13 @@ namespace Termostat6.Model.Economy
             {
                 case 1:
                     {
-                        StringModes = "Сб-Вс";
+                        StringModes = "Вс";
                         StringModes += time;
                         break;
                     }
                 case 2:
                     {
-                        StringModes = "Вс";
+                        StringModes = "Сб-Вс";
                         StringModes += time;
                         break;
                     }

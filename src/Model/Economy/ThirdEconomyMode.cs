@@ -118,8 +118,8 @@ namespace Termostat6.Model.Economy
 
         void Ranges_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
-            OnPropertyChanged(() => Ranges);
             OnPropertyChanging(() => Ranges);
+            OnPropertyChanged(() => Ranges);
         }
 
         bool isitchanged()

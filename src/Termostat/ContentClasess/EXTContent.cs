@@ -47,6 +47,8 @@ namespace Termostat.ContentClasess {
             FunctionOnchengedmsg = Onchengedmsg;
             FunctionStrGetPreVal = StrGetPreVal;
             FunctionStrGetVal = StrGetVal;
+            UndoValue = new Stack<T>(new[] { default(T) });
+            RedoValue = new Stack<T>(new[] { default(T) });
             OnlyOneStep = false;
             this.Format = "{0}";
             CMD_Redo = new DelegateCommand(OnCMD_Redo, CanExecute);
@@ -70,9 +72,9 @@ namespace Termostat.ContentClasess {
 
         public EXTContent(EXTContent<T> Copy) : base()
         {
-            this.FunctionOnchengedmsg = Copy.FunctionOnchengedmsg;
-            this.FunctionStrGetPreVal = Copy.FunctionStrGetPreVal;
-            this.FunctionStrGetVal = Copy.FunctionStrGetVal;
+            this.FunctionOnchengedmsg = Onchengedmsg;
+            this.FunctionStrGetPreVal = StrGetPreVal;
+            this.FunctionStrGetVal = StrGetVal;
             this.UndoValue = new Stack<T>();
             this.RedoValue = new Stack<T>();
             this.UndoValue = BConverter.Clone4(Copy.UndoValue);
@@ -461,7 +463,7 @@ namespace Termostat.ContentClasess {
         public virtual T GetPreValue()
         {
 
-            return this.UndoValue.Peek();
+            return this.UndoValue.Count > 0 ? this.UndoValue.Peek() : GetValue();
         }
         protected void SetPrevValue(T value)
         {

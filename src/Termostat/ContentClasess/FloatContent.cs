@@ -304,6 +304,8 @@ namespace Termostat.ContentClasess
             this.SetValue(Val);
             this.PrevValue = Prev;
             _Name = name;
+            _Min = float.MinValue;
+            _Max = float.MaxValue;
             this.Format = "{0:#0.##}";
             this.indexarray = __indexarray;
             _StrValue = StrGetVal();

@@ -239,6 +239,8 @@ namespace Termostat.ContentClasess
 
 			_BasicValue = Val;
 			_Name = name;
+			_Min = int.MinValue;
+			_Max = int.MaxValue;
 			indexarray = __indexarray;
 			SetValue(Val);
 			PrevValue = Prev;

@@ -49,6 +49,8 @@ namespace Termostat6.View._720
 
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
+            App.Eventpool.UnSubscribe(EventPoolEnum.EventPoolAllowedEvents.IDSet.ToString(), new UEventPools.MulticastDelegate(OnSetID));
+            App.Eventpool.Subscribe(EventPoolEnum.EventPoolAllowedEvents.IDSet.ToString(), new UEventPools.MulticastDelegate(OnSetID));
             ((Model.CorrectorModel)DataContext).OnShemUpdate();
         }
 

@@ -77,7 +77,7 @@ namespace Termostat6.View._720
 
 
             }
-            catch(Exception) { }
+            catch(Exception) { notfirst = false; }
 
 
            

@@ -53,5 +53,16 @@ namespace Termostat6.View._720
             if (i != 0 && i == ID_)
                 ((VelveModel)DataContext).ID = i;
         }
+
+        private void UserControl_Loaded(object sender, RoutedEventArgs e)
+        {
+            App.Eventpool.UnSubscribe(EventPoolEnum.EventPoolAllowedEvents.IDSet.ToString(), new UEventPools.MulticastDelegate(OnSetID));
+            App.Eventpool.Subscribe(EventPoolEnum.EventPoolAllowedEvents.IDSet.ToString(), new UEventPools.MulticastDelegate(OnSetID));
+        }
+
+        private void UserControl_Unloaded(object sender, RoutedEventArgs e)
+        {
+            App.Eventpool.UnSubscribe(EventPoolEnum.EventPoolAllowedEvents.IDSet.ToString(), new UEventPools.MulticastDelegate(OnSetID));
+        }
     }
 }
