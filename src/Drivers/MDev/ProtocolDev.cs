@@ -150,7 +150,7 @@ namespace Termostat6.Drivers.MDev
 				App.mb.GetCRC(allData, ref crc, 0, allData.Length - 4);
 				App.printconsol(allData);
 
-				byte[] Ready = App.mb.ReadBytesnoTryMassive_not_reopen((byte)((MechanismDev)Device).Address, 2000, 2);
+				byte[] deviceCrc = App.mb.ReadBytesnoTryMassive_not_reopen((byte)((MechanismDev)Device).Address, 2000, 2);
 				if (App.mb.HasError)
 				{
 					isreadOK = false;
@@ -158,15 +158,15 @@ namespace Termostat6.Drivers.MDev
 				}
 
 				//настройки в приборе совпадают с записываемыми
-				if (App.mb.EqualsCRC(Ready, crc))
+				if (App.mb.EqualsCRC(deviceCrc, crc))
 				{
 					WriteResult = -1;
 					return;
 				}
 
 				ushort WOffsetProfileAdressP1 = 104;
-				ushort WOffsetProfileAdressP2 = 176;
-				ushort count2 = 160;
+				ushort headLength = 176;
+				ushort tailLength = 160;
 
 				bool AllowWriteNakopitels = true;
 
@@ -204,11 +204,11 @@ namespace Termostat6.Drivers.MDev
 
 				AllowWriteNakopitels &= WriteMassiveNotReopen(WOffsetProfileAdressP1, val_P1);
 
-				byte[] val2 = new byte[WOffsetProfileAdressP2];
-				byte[] val22 = new byte[count2];
+				byte[] profileHead = new byte[headLength];
+				byte[] profileTail = new byte[tailLength];
 				
-				System.Array.Copy(profile1Data, val2, WOffsetProfileAdressP2);
-				System.Array.Copy(profile1Data, WOffsetProfileAdressP2, val22, 0, count2);
+				System.Array.Copy(profile1Data, profileHead, headLength);
+				System.Array.Copy(profile1Data, headLength, profileTail, 0, tailLength);
 
 					if (!AllowWriteNakopitels)
 				{
@@ -217,8 +217,8 @@ namespace Termostat6.Drivers.MDev
 				}
 
 				Console.WriteLine("startpl 200 176");
-				App.printconsol(val2);
-				AllowWriteNakopitels &= WriteMassiveNotReopen(200, val2);
+				App.printconsol(profileHead);
+				AllowWriteNakopitels &= WriteMassiveNotReopen(200, profileHead);
 
 				if (!AllowWriteNakopitels)
 				{
@@ -227,8 +227,8 @@ namespace Termostat6.Drivers.MDev
 				}
 
 				Console.WriteLine("midlpl 288 160");
-				App.printconsol(val22);
-				AllowWriteNakopitels &= WriteMassiveNotReopen(288, val22);
+				App.printconsol(profileTail);
+				AllowWriteNakopitels &= WriteMassiveNotReopen(288, profileTail);
 
 				if (!AllowWriteNakopitels)
 				{
@@ -236,11 +236,11 @@ namespace Termostat6.Drivers.MDev
 					return;
 				}
 
-				System.Array.Copy(profile2Data, val2, WOffsetProfileAdressP2);
-				System.Array.Copy(profile2Data, WOffsetProfileAdressP2, val22, 0, count2);
+				System.Array.Copy(profile2Data, profileHead, headLength);
+				System.Array.Copy(profile2Data, headLength, profileTail, 0, tailLength);
 				Console.WriteLine("startpl 400 176");
-				App.printconsol(val2);
-				AllowWriteNakopitels &= WriteMassiveNotReopen(400, val2);
+				App.printconsol(profileHead);
+				AllowWriteNakopitels &= WriteMassiveNotReopen(400, profileHead);
 
 				if (!AllowWriteNakopitels)
 				{
@@ -249,8 +249,8 @@ namespace Termostat6.Drivers.MDev
 				}
 
 				Console.WriteLine("midlpl 488 160");
-				App.printconsol(val22);
-				AllowWriteNakopitels &= WriteMassiveNotReopen(488, val22);
+				App.printconsol(profileTail);
+				AllowWriteNakopitels &= WriteMassiveNotReopen(488, profileTail);
 
 				if (!AllowWriteNakopitels)
 				{
@@ -269,14 +269,14 @@ namespace Termostat6.Drivers.MDev
 				}
 
 				Thread.Sleep(5000);
-				byte[] Ready2 = App.mb.ReadBytesnoTryMassive_not_reopen((byte)((MechanismDev)Device).Address, 2000, 2);
+				byte[] deviceCrcAfter = App.mb.ReadBytesnoTryMassive_not_reopen((byte)((MechanismDev)Device).Address, 2000, 2);
 				if (App.mb.HasError)
 				{
 					isreadOK = false;
 					return;
 				}
 
-				if (App.mb.EqualsCRC(Ready2, crc))
+				if (App.mb.EqualsCRC(deviceCrcAfter, crc))
 				{
 					WriteResult = 1;
 					if ((App.GMModel.Address.HasChanged) ||
