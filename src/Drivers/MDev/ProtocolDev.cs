@@ -2490,8 +2490,8 @@ namespace Termostat6.Drivers.MDev
 				byte[] data = App.mb.ReadBytesnoTryMassive_not_reopen((byte)((MechanismDev)Device).Address, 2076, 2);
 				if (App.mb.HasError)
 					throw new Exception("ошибка чтения данных");
-				uint versionvalue = System.BitConverter.ToUInt32(data, 0);
-				bool value = BConverter.GetBit(versionvalue, 16);
+				uint registerValue = System.BitConverter.ToUInt32(data, 0);
+				bool value = BConverter.GetBit(registerValue, 16);
 
 				WorkMode = value == true ? 1 : (uint)0x0;
 				}
@@ -2536,8 +2536,8 @@ namespace Termostat6.Drivers.MDev
 			try
 				{
 				byte[] data = App.mb.ReadBytesnoTryMassive_not_reopen((byte)((MechanismDev)Device).Address, 2364, 2);
-				uint versionvalue = System.BitConverter.ToUInt32(data, 0);
-				Flag = BConverter.GetBit(versionvalue, 10);
+				uint registerValue = System.BitConverter.ToUInt32(data, 0);
+				Flag = BConverter.GetBit(registerValue, 10);
 				}
 			catch
 				{
@@ -2573,13 +2573,13 @@ namespace Termostat6.Drivers.MDev
 			DateTime tempPCDt = new DateTime();
 			tempPCDt = DateTime.Now;
 
-			TimeSpan tempdt1 = tempPCDt < App.CurrentDtime ? App.CurrentDtime - tempPCDt : tempPCDt - App.CurrentDtime;
-			TimeSpan tempdt2 = new TimeSpan(0, 0, 15, 0, 0);
-			bool cantdo = true;
-			if (tempdt1 > tempdt2) cantdo = false;
+			TimeSpan clockShift = tempPCDt < App.CurrentDtime ? App.CurrentDtime - tempPCDt : tempPCDt - App.CurrentDtime;
+			TimeSpan maxShift = new TimeSpan(0, 0, 15, 0, 0);
+			bool canCorrect = true;
+			if (clockShift > maxShift) canCorrect = false;
 
 			//делается коррекция если от 16 по 45
-			if ((App.CurrentDtime.Minute >= 16) && (App.CurrentDtime.Minute <= 45) && cantdo)
+			if ((App.CurrentDtime.Minute >= 16) && (App.CurrentDtime.Minute <= 45) && canCorrect)
 			{
 				TimeSpan spandiff = tempPCDt - App.CurrentDtime;
 				short diff = (short)spandiff.TotalSeconds;
@@ -2618,14 +2618,14 @@ namespace Termostat6.Drivers.MDev
 
 			DateTime devDt = ArrayConverter.GetCurentDtime(datetime);
 			DateTime ldt = new DateTime(argument);
-			TimeSpan tempdt1 = ldt < devDt ? devDt - ldt : ldt - devDt;
-			TimeSpan tempdt2 = new TimeSpan(0, 0, 15, 0, 0);
-			bool cantdo = true;
-			if (tempdt1 > tempdt2) cantdo = false;
+			TimeSpan clockShift = ldt < devDt ? devDt - ldt : ldt - devDt;
+			TimeSpan maxShift = new TimeSpan(0, 0, 15, 0, 0);
+			bool canCorrect = true;
+			if (clockShift > maxShift) canCorrect = false;
 
 			bool CMD51res = false;
 			//Если от 16 по 45
-			if ((devDt.Minute >= 16) && (devDt.Minute <= 45) && cantdo)
+			if ((devDt.Minute >= 16) && (devDt.Minute <= 45) && canCorrect)
 				{
 				CMD51res = true;
 				}
