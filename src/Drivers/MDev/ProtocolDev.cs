@@ -2346,7 +2346,7 @@ namespace Termostat6.Drivers.MDev
 				buf[i] = buffer[i];
 			}
 			System.Array.Copy(BitConverter.GetBytes((UInt32)param1), 0, buf, 4, 4);
-			System.Array.Copy(BitConverter.GetBytes((float)param2), 0, buf, 8, 4);
+			System.Array.Copy(BitConverter.GetBytes(param2), 0, buf, 8, 4);
 			return WriteMassiveNotReopen(3000, buf);
 		}
 
