@@ -53,7 +53,7 @@ namespace Termostat6.Interfaces
         String BusStatus { get; set; }
 
         byte[] ReadSheetOffset(ushort i);
-        bool WriteMassiveNotReopen(ushort mask_ns_out, byte[] value2, bool v);
+        bool WriteMassiveNotReopen(ushort start, byte[] value, bool NeedTransposition);
 
         #endregion
         #endregion
