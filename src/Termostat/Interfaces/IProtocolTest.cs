@@ -46,7 +46,7 @@ namespace Termostat.Interfaces
         #region <<< ОБМЕН >>>
         byte[] ReadSheetOffset(ushort i);
 
-        bool WriteMassiveNotReopen(ushort mask_ns_out, byte[] value2, bool v);
+        bool WriteMassiveNotReopen(ushort start, byte[] value, bool NeedTransposition);
 
         #endregion
         #endregion
