@@ -218,7 +218,7 @@ namespace Termostat6.Drivers.FDEV
                 #endregion
 
                 int listoffsets = 0;
-                byte[] bytesArray = new byte[(int)(Link + SettingsRegCount) * 2];
+                byte[] bytesArray = new byte[(Link + SettingsRegCount) * 2];
 
                 #region массивы
                 byte[] DataArray = new byte[(Profile1CRegCount + Profile1CCRegCount) * 2];
@@ -667,7 +667,7 @@ namespace Termostat6.Drivers.FDEV
             int HalfArchStep = StepCount / 2;
 
             //0x4000
-            BinReader.BaseStream.Seek(const_read + 0x4000, SeekOrigin.Begin);
+            BinReader.BaseStream.Seek(const_read + FileBegionPointer, SeekOrigin.Begin);
             int count = -1;
             int number = 0;
             Current = 0;
