@@ -1535,11 +1535,11 @@ namespace Termostat6.Drivers.FDEV
                 return x.cfg == y.cfg && x.sr == y.sr;
             }
 
-            public int GetHashCode(cfgsr product)
+            public int GetHashCode(cfgsr item)
             {
-                if (product is null) return 0;
-                int hashCfg = product.cfg.GetHashCode();
-                int hashSR = product.sr.GetHashCode();
+                if (item is null) return 0;
+                int hashCfg = item.cfg.GetHashCode();
+                int hashSR = item.sr.GetHashCode();
                 return hashCfg ^ hashSR;
             }
         }
