@@ -11,7 +11,7 @@ namespace Termostat6.Data
     public static class ConvertNS
     {
         #region remap
-        public static string Quinque1(this ushort code)
+        public static string MeasurementRestoredText(this ushort code)
         {
             string result = "";
             string ss = "# Измерения температуры восстановлены";
@@ -23,7 +23,7 @@ namespace Termostat6.Data
             }
             return result;
         }
-        public static string Quinque2(this ushort code)
+        public static string MeasurementFailedText(this ushort code)
         {
             string result = "";
             string ss = " # Сбой измерения температуры ";
@@ -35,7 +35,7 @@ namespace Termostat6.Data
             }
             return result;
         }
-        public static string Quinque3(this ushort code)
+        public static string BelowMinClearedText(this ushort code)
         {
             string result = "";
             string ss = "# Температура в диапазоне измерений";
@@ -47,7 +47,7 @@ namespace Termostat6.Data
             }
             return result;
         }
-        public static string Quinque4(this ushort code)
+        public static string BelowMinText(this ushort code)
         {
             string result = "";
             string ss = " # Температура меньше минимального";
@@ -59,7 +59,7 @@ namespace Termostat6.Data
             }
             return result;
         }
-        public static string Quinque5(this ushort code)
+        public static string AboveMaxClearedText(this ushort code)
         {
             string result = "";
             string ss = "# Температура в диапазоне измерений";
@@ -71,7 +71,7 @@ namespace Termostat6.Data
             }
             return result;
         }
-        public static string Quinque6(this ushort code)
+        public static string AboveMaxText(this ushort code)
         {
             string result = "";
             string ss = " # Температура больше максимального";
@@ -154,42 +154,42 @@ namespace Termostat6.Data
             if (((ns.Code % 2) == 0) && (ns.Code >= 0) && (ns.Code < 9))
             {
                 ns = ns.Numconv();
-                ns.Text = Quinque1(ns.Channal);
+                ns.Text = MeasurementRestoredText(ns.Channal);
                 ns.NumT = (byte)(ns.Code / 2);
                 return ns;
             }
             if ((((ns.Code - 1) % 2) == 0) && (ns.Code >= 1) && (ns.Code < 10))
             {
                 ns = ns.Numconv();
-                ns.Text = Quinque2(ns.Channal);
+                ns.Text = MeasurementFailedText(ns.Channal);
                 ns.NumT = (byte)((ns.Code - 1) / 2);
                 return ns;
             }
             if ((((ns.Code - 10) % 2) == 0) && (ns.Code >= 10) && (ns.Code < 19))
             {
                 ns = ns.Numconv();
-                ns.Text = Quinque3(ns.Channal);
+                ns.Text = BelowMinClearedText(ns.Channal);
                 ns.NumT = (byte)((ns.Code - 10) / 2);
                 return ns;
             }
             if ((((ns.Code - 11) % 2) == 0) && (ns.Code >= 11) && (ns.Code < 20))
             {
                 ns = ns.Numconv();
-                ns.Text = Quinque4(ns.Channal);
+                ns.Text = BelowMinText(ns.Channal);
                 ns.NumT = (byte)((ns.Code - 11) / 2);
                 return ns;
             }
             if ((((ns.Code - 20) % 2) == 0) && (ns.Code >= 20) && (ns.Code < 29))
             {
                 ns = ns.Numconv();
-                ns.Text = Quinque5(ns.Channal);
+                ns.Text = AboveMaxClearedText(ns.Channal);
                 ns.NumT = (byte)((ns.Code - 20) / 2);
                 return ns;
             }
             if ((((ns.Code - 21) % 2) == 0) && (ns.Code >= 21) && (ns.Code < 30))
             {
                 ns = ns.Numconv();
-                ns.Text = Quinque6(ns.Channal);
+                ns.Text = AboveMaxText(ns.Channal);
                 ns.NumT = (byte)((ns.Code - 21) / 2);
                 return ns;
             }
