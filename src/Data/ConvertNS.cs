@@ -15,7 +15,7 @@ namespace Termostat6.Data
         {
             string result = "";
             string ss = "# Измерения температуры восстановлены";
-            int ch = (int)code;
+            int ch = code;
             ch = ch % 100;
             if (ss.Contains("#"))
             {
@@ -27,7 +27,7 @@ namespace Termostat6.Data
         {
             string result = "";
             string ss = " # Сбой измерения температуры ";
-            int ch = (int)code;
+            int ch = code;
             ch = ch % 100;
             if (ss.Contains("#"))
             {
@@ -39,7 +39,7 @@ namespace Termostat6.Data
         {
             string result = "";
             string ss = "# Температура в диапазоне измерений";
-            int ch = (int)code;
+            int ch = code;
             ch = ch % 100;
             if (ss.Contains("#"))
             {
@@ -51,7 +51,7 @@ namespace Termostat6.Data
         {
             string result = "";
             string ss = " # Температура меньше минимального";
-            int ch = (int)code;
+            int ch = code;
             ch = ch % 100;
             if (ss.Contains("#"))
             {
@@ -63,7 +63,7 @@ namespace Termostat6.Data
         {
             string result = "";
             string ss = "# Температура в диапазоне измерений";
-            int ch = (int)code;
+            int ch = code;
             ch = ch % 100;
             if (ss.Contains("#"))
             {
@@ -75,7 +75,7 @@ namespace Termostat6.Data
         {
             string result = "";
             string ss = " # Температура больше максимального";
-            int ch = (int)code;
+            int ch = code;
             ch = ch % 100;
             if (ss.Contains("#"))
             {

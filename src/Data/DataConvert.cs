@@ -88,8 +88,7 @@ namespace Termostat6.Data
             to.basensstr1 = _from.Ns[point].ToString("X");
             to.basensstr2 = ns2.ToString("X");
 
-            string nsstr = string.Format("0x{0:X8}", ns2);
-            to.basensstr2 = nsstr;
+            to.basensstr2 = string.Format("0x{0:X8}", ns2);
             to.NS = ArrayConverter.NSTranslate(to.Ns, _from.typeSensStr);
             to.P = new MinVMaxValue()
             {
@@ -150,8 +149,7 @@ namespace Termostat6.Data
             to.basensstr1 = ns.ToString("X");
             to.Ns = ns & 0b_0000_0010_0011_1011_1111_1111_1111_1111;
             to.basensstr2 = to.Ns.ToString("X");
-            string nsstr = string.Format("0x{0:X8}", to.Ns);
-            to.basensstr2 = nsstr;
+            to.basensstr2 = string.Format("0x{0:X8}", to.Ns);
             to.NS = ArrayConverter.NSTranslate(to.Ns, _from.typeSensStr);
             to.Kv = new MinVMaxValue() { Min = _from.KvMin[point], Value = _from.Kv[point], Max = _from.KvMax[point] };
 
@@ -883,8 +881,8 @@ namespace Termostat6.Data
             to.Kv = _from.Kv[point];
             to.Ns = _from.ns_mask[point] & 0xFFFFFFFF;
             to.NS = ArrayConverter.NSTranslateCur(to.Ns);
-            to.NSd_1 = BConverter.ByteToBoolArray(_from.mask_ns_out, (int)16);
-            to.NSd = BConverter.ByteToBoolArray(_from.ns_sys[point], (int)16);
+            to.NSd_1 = BConverter.ByteToBoolArray(_from.mask_ns_out, 16);
+            to.NSd = BConverter.ByteToBoolArray(_from.ns_sys[point], 16);
             return to;
         }
         public static HCurrentRelay RelayFromL(this CurrentL _from, int _point)
