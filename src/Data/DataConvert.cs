@@ -540,15 +540,15 @@ namespace Termostat6.Data
         }
         public static List<string> TranslateSt_contur(this HCurrent Date)
         {
-            List<string> tt = new List<string>();
-            global::Termostat.Common.BConverter.Getbits(Date.St_contur, out var vv);
-            for (int i = 0; i < vv.Length; i++)
+            List<string> texts = new List<string>();
+            global::Termostat.Common.BConverter.Getbits(Date.St_contur, out var bits);
+            for (int i = 0; i < bits.Length; i++)
             {
-                string vc = TranslateSt_contur(i, vv[i]);
-                if (!string.IsNullOrEmpty(vc))
-                    tt.Add(vc);
+                string text = TranslateSt_contur(i, bits[i]);
+                if (!string.IsNullOrEmpty(text))
+                    texts.Add(text);
             }
-            return tt;
+            return texts;
         }
         public static HCurrent FromL(this CurrentL _from, VLVTranslator vLV, int _point = -1)
         {
@@ -915,12 +915,12 @@ namespace Termostat6.Data
                 value.hArchiveR2 = new ObservableCollection<HCurrentRelay>();
             }
 
-            var _from0 = _from.FromL(vLV);
-            var _from1 = _from.FromL(vLV, 0);
-            var _from2 = _from.FromL(vLV, 1);
-            value.hArchive0.Add(_from0);
-            value.hArchive1.Insert(0, _from1);
-            value.hArchive2.Insert(0, _from2);
+            var current0 = _from.FromL(vLV);
+            var current1 = _from.FromL(vLV, 0);
+            var current2 = _from.FromL(vLV, 1);
+            value.hArchive0.Add(current0);
+            value.hArchive1.Insert(0, current1);
+            value.hArchive2.Insert(0, current2);
             value.hArchiveR1.Insert(0, _from.RelayFromL(0));
             value.hArchiveR2.Insert(0, _from.RelayFromL(1));
             return value;
@@ -1418,19 +1418,19 @@ namespace Termostat6.Data
             value.TimeBreake.SetValue_n(_from.time_shift != 0);
             value.type_cfgc.SetValue_n((int)_from.type_cfgc);
 
-            int numh = (int)(_from.Tperekl * 3600);
-            HourMinuteModel DataItem = new HourMinuteModel(numh);
+            int seconds = (int)(_from.Tperekl * 3600);
+            HourMinuteModel period = new HourMinuteModel(seconds);
 
-            float tpt = (float)DataItem.TotalSeconds / 3600.0f;
-            if (tpt - _from.Tperekl > 0.01f)
+            float periodHours = (float)period.TotalSeconds / 3600.0f;
+            if (periodHours - _from.Tperekl > 0.01f)
             {
-                value.Time_Pump.SetValue_n(DataItem.TotalSeconds);
+                value.Time_Pump.SetValue_n(period.TotalSeconds);
             }
             else
             {
-                value.Time_Pump.SetValue_n(numh);
+                value.Time_Pump.SetValue_n(seconds);
             }
-            if (tpt - _from.Tperekl > 0.01f)
+            if (periodHours - _from.Tperekl > 0.01f)
             {
                 value.Time_Pump.HasChanged = true;
                 value.Time_Pump.SetPrevValue1((int)(_from.Tperekl * 3600f));
@@ -1479,10 +1479,10 @@ namespace Termostat6.Data
             value.TimeBreake.Value = _from.time_shift != 0;
             value.type_cfgc.Value = (int)_from.type_cfgc;
 
-            int numh = (int)(_from.Tperekl * 3600);
-            HourMinuteModel DataItem = new HourMinuteModel(numh);
+            int seconds = (int)(_from.Tperekl * 3600);
+            HourMinuteModel period = new HourMinuteModel(seconds);
 
-            value.Time_Pump.Value = DataItem.TotalSeconds;
+            value.Time_Pump.Value = period.TotalSeconds;
             value.type_TC.Value = (int)_from.type_TC;
 
             value.SetSelectedPr((int)_from.type_cfgc);
@@ -1539,19 +1539,19 @@ namespace Termostat6.Data
         }
         public static ProfileL ToL(this Termostat6.Model.СontourModel value, Termostat6.Unit.DI di)
         {
-            ProfileL _from = new ProfileL();
+            ProfileL to = new ProfileL();
             if (value == null)
-                return _from;
-            _from.VelveToL(value.velveModel);
-            _from.GraphToL(value.grap);
-            _from.CorrectorToL(value.corrector);
-            _from.EcoModelToL(value.ecoModel);
-            _from.RelayToL(value.relay);
+                return to;
+            to.VelveToL(value.velveModel);
+            to.GraphToL(value.grap);
+            to.CorrectorToL(value.corrector);
+            to.EcoModelToL(value.ecoModel);
+            to.RelayToL(value.relay);
 
-            _from.type_4_20 = (uint)(di.Num == 1 ? App.GMModel.type_4_20 : App.GMModel.type_4_20_2).Value;
-            _from.fun_inp = (uint)di.fun.Value;
-            _from.inp_logic = (uint)di.din.Value;
-            return _from;
+            to.type_4_20 = (uint)(di.Num == 1 ? App.GMModel.type_4_20 : App.GMModel.type_4_20_2).Value;
+            to.fun_inp = (uint)di.fun.Value;
+            to.inp_logic = (uint)di.din.Value;
+            return to;
         }
         public static ProfileL VelveToL(this ProfileL value, VelveModel Model)
         {
@@ -1745,7 +1745,7 @@ namespace Termostat6.Data
                     return 0;
             }
         }
-        public static ObservableCollection<DevTNode> ToObservableCollection<ITreeNode>( this IEnumerable<ITreeNode> enumerable)
+        public static ObservableCollection<DevTNode> ToObservableCollection<T>( this IEnumerable<T> enumerable)
         {
             ObservableCollection<DevTNode> items = new ObservableCollection<DevTNode>();
             foreach (var item in enumerable)
