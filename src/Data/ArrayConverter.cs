@@ -52,7 +52,7 @@ namespace Termostat6.Data
             offset += 4;
             result.SR[1] = (int)BitConverter.ToUInt32(value, offset);
             offset += 4;
-            result.DT = new DateTime(value.GetCurentDtime(offset).Ticks);
+            result.DT = value.GetCurentDtime(offset);
             offset += 44;
             for (int i = 0; i < 6; i++)
             {
@@ -187,7 +187,7 @@ namespace Termostat6.Data
             offset += 88;
             result.sn = ReadString(ref value, (uint)offset, 12);
             offset += 12;
-            result.DT = new DateTime(value.GetCurentDtime(offset).Ticks);
+            result.DT = value.GetCurentDtime(offset);
             result.ads_ch = new uint[6];
             result.R_ch = new float[5];
             result.Ti = new float[5];
@@ -581,13 +581,13 @@ namespace Termostat6.Data
             offset += 2;
             data.regim_pump = BitConverter.ToUInt16(value, offset);
             offset += 2;
-            data.Ns[0] = (uint)BitConverter.ToUInt32(value, offset);
+            data.Ns[0] = BitConverter.ToUInt32(value, offset);
             offset += 4;
-            data.Ns[1] = (uint)BitConverter.ToUInt32(value, offset);
+            data.Ns[1] = BitConverter.ToUInt32(value, offset);
             offset += 4;
             for (int i = 0; i < 8; i++)
             {
-                data.typeSens[i] = (byte)value[offset];
+                data.typeSens[i] = value[offset];
                 data.typeSensStr[i] = DataConvert.TypeSensToStr(data.typeSens[i]);
                 offset++;
             }
@@ -934,9 +934,9 @@ namespace Termostat6.Data
             for (int i = 0; i < 4; i++)
             {
                 array.setFloatParam(offset, value.Teco3[i]);
-                array.setUintParam(offset + step3, (uint)value.Pr3[i]);
-                array.setUintParam(offset + step4, (uint)value.start_Eco3[i]);
-                array.setUintParam(offset + step5, (uint)value.stop_Eco3[i]);
+                array.setUintParam(offset + step3, value.Pr3[i]);
+                array.setUintParam(offset + step4, value.start_Eco3[i]);
+                array.setUintParam(offset + step5, value.stop_Eco3[i]);
                 offset += 4;
             }
             offset += step5;
@@ -953,7 +953,7 @@ namespace Termostat6.Data
             offset = array.setUintParam(offset, value.type_reset);
 
             if (needsetFF)
-                array.Populate(offset, array.Length - offset, (byte)0xFF);
+                array.Populate(offset, array.Length - offset, 0xFF);
             return array;
         }
 
