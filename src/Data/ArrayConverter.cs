@@ -236,12 +236,12 @@ namespace Termostat6.Data
 
         public static Boolean NStoBool(this uint value)
         {
-            Boolean resuld = false;
+            Boolean result = false;
             if (value != 0)
             {
-                resuld=true;
+                result=true;
             }
-            return resuld;
+            return result;
         }
 #region TO_BYTE
 
@@ -531,13 +531,13 @@ namespace Termostat6.Data
             offset += 2;
             temp.Code = BitConverter.ToUInt16(value, offset);
             offset += 2;
-            byte[] temparr = new Byte[4];
-            System.Array.Copy(value, offset, temparr, 0, 4);
-            temp.oldValue = temparr;
-            byte[] temparr1 = new Byte[4];
+            byte[] oldBytes = new Byte[4];
+            System.Array.Copy(value, offset, oldBytes, 0, 4);
+            temp.oldValue = oldBytes;
+            byte[] newBytes = new Byte[4];
             offset += 4;
-            System.Array.Copy(value, offset, temparr1, 0, 4);
-            temp.newValue = temparr1;
+            System.Array.Copy(value, offset, newBytes, 0, 4);
+            temp.newValue = newBytes;
             return temp;
         }
         public static NSL convertarraytoNS(this byte[] value)
@@ -665,40 +665,40 @@ namespace Termostat6.Data
         public static byte[] DateTimetoByteArray(this DateTime dtime)
         {
             byte[] value = new Byte[8];
-            byte[] temp = BitConverter.GetBytes((short)(dtime.Year)); //2 окт
-            byte[] temp8 = BitConverter.GetBytes((short)((byte)(dtime.Month))); //1 окт
-            byte[] temp16 = BitConverter.GetBytes((short)((byte)(dtime.Day)));//1 окт
-            byte[] temp18 = BitConverter.GetBytes((short)((byte)(dtime.Hour)));//1 окт
-            byte[] temp19 = BitConverter.GetBytes((short)(59));//1 окт
-            byte[] temp21 = BitConverter.GetBytes((short)(59));//2 окт
-            value[0] = temp[0];
-            value[1] = temp[1];
-            value[2] = temp8[0];
-            value[3] = temp16[0];
-            value[4] = temp18[0];
-            value[5] = temp19[0];
-            value[6] = temp21[0];
-            value[7] = temp21[1];
+            byte[] yearBytes = BitConverter.GetBytes((short)(dtime.Year)); //2 окт
+            byte[] monthBytes = BitConverter.GetBytes((short)((byte)(dtime.Month))); //1 окт
+            byte[] dayBytes = BitConverter.GetBytes((short)((byte)(dtime.Day)));//1 окт
+            byte[] hourBytes = BitConverter.GetBytes((short)((byte)(dtime.Hour)));//1 окт
+            byte[] minuteBytes = BitConverter.GetBytes((short)(59));//1 окт
+            byte[] secondBytes = BitConverter.GetBytes((short)(59));//2 окт
+            value[0] = yearBytes[0];
+            value[1] = yearBytes[1];
+            value[2] = monthBytes[0];
+            value[3] = dayBytes[0];
+            value[4] = hourBytes[0];
+            value[5] = minuteBytes[0];
+            value[6] = secondBytes[0];
+            value[7] = secondBytes[1];
             return value;
         }
 
         public static byte[] DateTimetoByteArrayS00(this DateTime dtime)
         {
             byte[] value = new Byte[8];
-            byte[] temp = BitConverter.GetBytes((short)(dtime.Year)); //2 окт
-            byte[] temp8 = BitConverter.GetBytes((short)((byte)(dtime.Month))); //1 окт
-            byte[] temp16 = BitConverter.GetBytes((short)((byte)(dtime.Day)));//1 окт
-            byte[] temp18 = BitConverter.GetBytes((short)((byte)(dtime.Hour)));//1 окт
-            byte[] temp19 = BitConverter.GetBytes((short)((byte)(dtime.Minute)));//1 окт
-            byte[] temp21 = BitConverter.GetBytes((short)((byte)(0)));//2 окт
-            value[0] = temp[0];
-            value[1] = temp[1];
-            value[2] = temp8[0];
-            value[3] = temp16[0];
-            value[4] = temp18[0];
-            value[5] = temp19[0];
-            value[6] = temp21[0];
-            value[7] = temp21[1];
+            byte[] yearBytes = BitConverter.GetBytes((short)(dtime.Year)); //2 окт
+            byte[] monthBytes = BitConverter.GetBytes((short)((byte)(dtime.Month))); //1 окт
+            byte[] dayBytes = BitConverter.GetBytes((short)((byte)(dtime.Day)));//1 окт
+            byte[] hourBytes = BitConverter.GetBytes((short)((byte)(dtime.Hour)));//1 окт
+            byte[] minuteBytes = BitConverter.GetBytes((short)((byte)(dtime.Minute)));//1 окт
+            byte[] secondBytes = BitConverter.GetBytes((short)((byte)(0)));//2 окт
+            value[0] = yearBytes[0];
+            value[1] = yearBytes[1];
+            value[2] = monthBytes[0];
+            value[3] = dayBytes[0];
+            value[4] = hourBytes[0];
+            value[5] = minuteBytes[0];
+            value[6] = secondBytes[0];
+            value[7] = secondBytes[1];
             return value;
         }
 

@@ -668,9 +668,9 @@ namespace Termostat6.Data
             int ch = TmpEventTable.Ch;
             ch /= 10000;
 
-            int contur = value.Channal;
-            contur /= 100;
-            contur = (contur % 100) - 50;
+            int shema = value.Channal;
+            shema /= 100;
+            shema = (shema % 100) - 50;
 
             int i = TmpEventTable.Ch;
             i = i % 100;
@@ -720,8 +720,8 @@ namespace Termostat6.Data
                         TmpEventTable.Text = "Обновлено ПО ТК";
                         break;
                     case 110:
-                        var ii=BitConverter.ToInt32(value.oldValue, 0);
-                        TmpEventTable.Text = string.Format("Перезапуск реле {0}", ++ii);
+                        var relay=BitConverter.ToInt32(value.oldValue, 0);
+                        TmpEventTable.Text = string.Format("Перезапуск реле {0}", ++relay);
                         break;
                     case 300:
                         TmpEventTable.Text = "Время скорректировано в пределах ±15 минут";
@@ -791,11 +791,11 @@ namespace Termostat6.Data
                         break; // "Изменение параметров Системные" Case  0:
                     case 1:
                         TmpEventTable.ChStr = "Изменение параметров для Контур1";
-                        From_L(TmpEventTable, value, contur);
+                        From_L(TmpEventTable, value, shema);
                         break;
                     case 2:
                         TmpEventTable.ChStr = "Изменение параметров для Контур2";
-                        From_L(TmpEventTable, value, contur);
+                        From_L(TmpEventTable, value, shema);
                         break;
                     default:
                         TmpEventTable.ChStr = TmpEventTable.Ch + "";
