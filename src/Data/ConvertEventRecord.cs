@@ -600,7 +600,7 @@ namespace Termostat6.Data
                                         case 74:
                                             FromUINTH3HPDI(er, value, string.Format("Норма DI{0}", contur));
                                             er.Ch = 0;
-                                            er.ChStr = er.ChStr = string.Format("Изменение параметров Реле{0}", contur);
+                                            er.ChStr = string.Format("Изменение параметров Реле{0}", contur);
                                             break;
                                         case 75:
                                             FromUINT(er, value, "Пауза реле");
@@ -634,7 +634,7 @@ namespace Termostat6.Data
                                         case 82:
                                             FromUINTKAI(er, value, string.Format("Проверка AI{0}", contur));
                                             er.Ch = 0;
-                                            er.ChStr = er.ChStr = string.Format("Изменение параметров Реле{0}", contur);
+                                            er.ChStr = string.Format("Изменение параметров Реле{0}", contur);
                                             break;
                                         case 83:
                                             FromUintTotype_reset(er, value, "Перезапуск");
