@@ -962,14 +962,13 @@ namespace Termostat6.Model.Economy
             }
             set
             {
-                uint v = value;
-                if (v == 0)
+                if (value == 0)
                 {
                     this.Begin = DateTime.MinValue;
                 }
                 else
                 {
-                    this.Begin = BConverter.FromUint(this.Begin, v);
+                    this.Begin = BConverter.FromUint(this.Begin, value);
                 }
                 OnPropertyChanged(() => TBegin);
             }
@@ -989,14 +988,13 @@ namespace Termostat6.Model.Economy
             }
             set
             {
-                uint v = value;
-                if (v == 0)
+                if (value == 0)
                 {
                     this.End = DateTime.MinValue;
                 }
                 else
                 {
-                    End = BConverter.FromUint(End, v);
+                    End = BConverter.FromUint(End, value);
                 }
                 OnPropertyChanged(() => TEnd);
             }

@@ -215,9 +215,8 @@ namespace Termostat6.Model.Economy
             }
             set
             {
-                uint v = value;
-                BeginHH.Value = (int)(v / 60);
-                BeginMM.Value = (int)(v % 60);
+                BeginHH.Value = (int)(value / 60);
+                BeginMM.Value = (int)(value % 60);
                 OnPropertyChanged(() => Start);
                 OnPropertyChanged(() => BeginHH);
                 OnPropertyChanged(() => BeginMM);
@@ -250,9 +249,8 @@ namespace Termostat6.Model.Economy
             }
             set
             {
-                uint v = (uint)value;
-                EndHH.Value = (int)(v / 60);
-                EndMM.Value = (int)(v % 60);
+                EndHH.Value = (int)(value / 60);
+                EndMM.Value = (int)(value % 60);
                 OnPropertyChanged(() => Stop);
                 OnPropertyChanged(() => EndHH);
                 OnPropertyChanged(() => EndMM);

@@ -283,9 +283,8 @@ namespace Termostat6.Model.Economy
 
             set
             {
-                uint u32_start = value;
-                BeginHH.Value = (Int32)(u32_start / 60);
-                BeginMM.Value = (Int32)(u32_start % 60);
+                BeginHH.Value = (Int32)(value / 60);
+                BeginMM.Value = (Int32)(value % 60);
                 OnPropertyChanged(() => Start);
                 OnPropertyChanged(() => BeginHH);
                 OnPropertyChanged(() => BeginMM);
@@ -336,9 +335,8 @@ namespace Termostat6.Model.Economy
 
             set
             {
-                uint ilu16_stop = value;
-                EndHH.Value = (Int32)(ilu16_stop / 60);
-                EndMM.Value = (Int32)(ilu16_stop % 60);
+                EndHH.Value = (Int32)(value / 60);
+                EndMM.Value = (Int32)(value % 60);
                 OnPropertyChanged(() => Stop);
                 OnPropertyChanged(() => EndHH);
                 OnPropertyChanged(() => EndMM);
