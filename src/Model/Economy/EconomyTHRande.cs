@@ -464,11 +464,11 @@ namespace Termostat6.Model.Economy
         /// <summary>
         /// Установить значение ItHasValue без событий.
         /// </summary>
-        /// <param name="v"></param>
-        internal void SetItHasValue(bool v)
+        /// <param name="value"></param>
+        internal void SetItHasValue(bool value)
         {
-            _cItHasValue.Value = v;
-            _ItHasValue = v;
+            _cItHasValue.Value = value;
+            _ItHasValue = value;
 
             OnPropertyChanged(() => ItHasValue);
         }

@@ -29,16 +29,16 @@ namespace Termostat6.Model.Economy
             Ranges = new ObservableCollection<EconomyTHRande>();
             for (int i = 0; i < 4; i++)
             {
-                EconomyTHRande d = new EconomyTHRande(i + 1, DateTime.MinValue, DateTime.MinValue, 0.0f, 0);
-                d.eHAS_Changed += new EconomyTHRande.ContentChangedHandler(Tmp_eHAS_Changed);
-                d.eHAS_Error += new EconomyTHRande.ContentErrorHandler(Tmp_eHAS_Error);
-                Ranges.Add(d);
+                EconomyTHRande range = new EconomyTHRande(i + 1, DateTime.MinValue, DateTime.MinValue, 0.0f, 0);
+                range.eHAS_Changed += new EconomyTHRande.ContentChangedHandler(Range_eHAS_Changed);
+                range.eHAS_Error += new EconomyTHRande.ContentErrorHandler(Range_eHAS_Error);
+                Ranges.Add(range);
                 indexarray += 4;
             }
             Selected = Ranges.First();
         }
 
-        private void Tmp_eHAS_Error(object sender, ElementEventArgs eventArgs)
+        private void Range_eHAS_Error(object sender, ElementEventArgs eventArgs)
         {
             try
             {
@@ -49,7 +49,7 @@ namespace Termostat6.Model.Economy
             this.HasError = hasitError();
         }
 
-        private void Tmp_eHAS_Changed(object sender, ElementEventArgs eventArgs)
+        private void Range_eHAS_Changed(object sender, ElementEventArgs eventArgs)
         {
             try
             {
