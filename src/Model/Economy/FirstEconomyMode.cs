@@ -191,20 +191,20 @@ namespace Termostat6.Model.Economy
 
         public FloatContent Teko
         {
-            get { return (FloatContent)Parameters[0]; }
-            set { Parameters[0] = value; OnPropertyChanged(() => Teko); }
+            get { return (FloatContent)Parameters[_Teko_]; }
+            set { Parameters[_Teko_] = value; OnPropertyChanged(() => Teko); }
         }
 
         public IntContent Heating
         {
-            get { return (IntContent)Parameters[1]; }
-            set { Parameters[1] = value; OnPropertyChanged(() => Heating); }
+            get { return (IntContent)Parameters[_Heating_]; }
+            set { Parameters[_Heating_] = value; OnPropertyChanged(() => Heating); }
         }
 
         public IntContent type_Eco
         {
-            get { return (IntContent)Parameters[6]; }
-            set { Parameters[6] = value; OnPropertyChanged(() => type_Eco); }
+            get { return (IntContent)Parameters[_type_Eco_]; }
+            set { Parameters[_type_Eco_] = value; OnPropertyChanged(() => type_Eco); }
         }
 
         public uint Start
