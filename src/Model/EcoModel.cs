@@ -45,9 +45,7 @@ namespace Termostat6.Model
 
         public bool HasE124Changed()
         {
-            bool result = false;
-             result = result || Emodes1.HasChanged || Emodes2.HasChanged || Emodes4.HasChanged;
-            return result;
+            return Emodes1.HasChanged || Emodes2.HasChanged || Emodes4.HasChanged;
         }
         #region BASE
 

@@ -347,7 +347,7 @@ namespace Termostat6.Model.Economy
                     delegate ()
                     {
                         eHAS_Changed?.Invoke(this, new UEventPools.ElementEventArgs(_HasChanged));
-                        OnPropertyChanged((System.Linq.Expressions.Expression<System.Func<bool>>)(() => HasChanged));
+                        OnPropertyChanged(() => HasChanged);
                     }
                     ));
             }
@@ -365,7 +365,7 @@ namespace Termostat6.Model.Economy
                     delegate ()
                     {
                         eHAS_Error?.Invoke(this, new UEventPools.ElementEventArgs(_HasError));
-                        OnPropertyChanged((System.Linq.Expressions.Expression<System.Func<bool>>)(() => HasError));
+                        OnPropertyChanged(() => HasError);
                     }
                     ));
             }
