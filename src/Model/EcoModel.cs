@@ -148,16 +148,16 @@ namespace Termostat6.Model
             catch (Exception) { }
         }
 
-        private FirstEconomyMode _Emodes;
+        private FirstEconomyMode _Emodes1;
         public FirstEconomyMode Emodes1 
         { 
             get 
             {
-                return _Emodes;
+                return _Emodes1;
             } 
             set 
             { 
-                _Emodes = value;
+                _Emodes1 = value;
                 OnPropertyChanged(() => Emodes1);
             } 
         }
