@@ -115,7 +115,6 @@ namespace Termostat6.Model
             Calibrate("Калибровка смещения", E.OffsetCalibrate, new CMD_param { ch = 0, Value = 0f });
         }
 
-        // команды калибровки кварца код не называет; 19 — свободный номер между 18 и 20 (CMD(int): u32 0)
         public void Quartzcalibr()
         {
             Calibrate("Калибровка кварца", E.CMD, 19);
