@@ -682,7 +682,7 @@ namespace Termostat6.Model
         }
         public long ID { get; internal set; }
 
-        private bool wasm = false;
+        private bool wasHeatingAndCooling = false;
 
         public void Dispose()
         {
@@ -730,8 +730,8 @@ namespace Termostat6.Model
         {
             try
             {
-                var xxx = (IEXTContent)sender;                
-                this.HASError_2[xxx.indexarray_2] = UEventPools.ElementEventArgs.GetBoolValueFromEventArg(eventArgs);
+                var content = (IEXTContent)sender;                
+                this.HASError_2[content.indexarray_2] = UEventPools.ElementEventArgs.GetBoolValueFromEventArg(eventArgs);
             }
             catch (Exception) { }
             HasError = hasitError();
@@ -746,46 +746,45 @@ namespace Termostat6.Model
         {
             try
             {
-                var xxx = (IEXTContent)sender;
-                int ii = xxx.indexarray_2;
-                switch (ii)
+                var content = (IEXTContent)sender;
+                switch (content.indexarray_2)
                 {
 
-                    case 0:
+                    case _type_Relay_:
                         {
-                            var a = ((IntContent)xxx).Value;
-                            switch (a)
+                            var relayMode = ((IntContent)content).Value;
+                            switch (relayMode)
                             {
                                 case 0:
                                 case 1:
                                 case 2:
                                     {
-                                        if (wasm)
+                                        if (wasHeatingAndCooling)
                                         {
                                             Trelay.Value = 5;
-                                            wasm = false;
+                                            wasHeatingAndCooling = false;
                                         }
                                         break;
                                     }
                                 case 3:
                                     {
                                         Trelay.Value = 7;
-                                        wasm = true;
+                                        wasHeatingAndCooling = true;
                                         break;
                                     }
                             }
                         }
                         break;
-                    case 4:
+                    case _Ppor_:
                         {
 
-                            Pmax.Min = ((FloatContent)xxx).Value;
+                            Pmax.Min = ((FloatContent)content).Value;
                         }
                         break;
-                    case 5:
+                    case _Pmax_:
                         {
 
-                            Ppor.Max = ((FloatContent)xxx).Value;
+                            Ppor.Max = ((FloatContent)content).Value;
                         }
                         break;
                     default:
@@ -795,7 +794,7 @@ namespace Termostat6.Model
                         break;
                 }
 
-                this.HASChanged_2[xxx.indexarray_2] = UEventPools.ElementEventArgs.GetBoolValueFromEventArg(eventArgs);
+                this.HASChanged_2[content.indexarray_2] = UEventPools.ElementEventArgs.GetBoolValueFromEventArg(eventArgs);
             }
             catch (Exception) { }
             // Получение параметра HasChanged
