@@ -515,19 +515,19 @@ namespace Termostat6.Model
             //1-Low -> Нагрев
             //2-Hi -> Охлаждение
             //3-LowHi -> Нагрев и Охлаждение
-            Contens[_type_Relay_] = new IntContent(0, "Режим ", 0, 3, 0);
+            Contens[_type_Relay_] = new IntContent(0, "Режим ", 0, 3, _type_Relay_);
             ((IntContent)Contens[_type_Relay_]).OnlyOneStep = true;
                                                 
             ((IntContent)Contens[_type_Relay_]).eHAS_Changed += Item_eHAS_Changed;
             ((IntContent)Contens[_type_Relay_]).eHAS_Error += Item_eHAS_Error;
 
-            Contens[_Trelay_] = new IntContent(5, "Пауза реле", 1, 30, 1);
+            Contens[_Trelay_] = new IntContent(5, "Пауза реле", 1, 30, _Trelay_);
             ((IntContent)Contens[_Trelay_]).OnlyOneStep = true;
 
             ((IntContent)Contens[_Trelay_]).eHAS_Changed += Item_eHAS_Changed;
             ((IntContent)Contens[_Trelay_]).eHAS_Error += Item_eHAS_Error;
             // Минимальная температура функционирования регулятора
-            Contens[_Toff_] = new IntContent(0, "Тнв откл", 0, 10, 2);
+            Contens[_Toff_] = new IntContent(0, "Тнв откл", 0, 10, _Toff_);
             ((IntContent)Contens[_Toff_]).OnlyOneStep = true;
             ((IntContent)Contens[_Toff_]).eHAS_Changed += Item_eHAS_Changed;
             ((IntContent)Contens[_Toff_]).eHAS_Error += Item_eHAS_Error;
@@ -536,11 +536,11 @@ namespace Termostat6.Model
             // выключен(0), DI1(1), DI2(2), DI1&DI2(3));
             if (Num == 2)
             {
-                Contens[_din_] = new IntContent(2, "Вход", 0, 3, 3);
+                Contens[_din_] = new IntContent(2, "Вход", 0, 3, _din_);
             }
             else
             {
-                Contens[_din_] = new IntContent(1, "Вход", 0, 3, 3);
+                Contens[_din_] = new IntContent(1, "Вход", 0, 3, _din_);
             }
             ((IntContent)Contens[_din_]).OnlyOneStep = true;
             ((IntContent)Contens[_din_]).FunctionStrGetVal = StrGetVal1;
@@ -549,26 +549,26 @@ namespace Termostat6.Model
             ((IntContent)Contens[_din_]).eHAS_Error += Item_eHAS_Error;
 
             //Давление включения
-            Contens[_Ppor_] = new FloatContent(1.0f, "Рпорог (Минимальное значение давления)", 0.0f, 16.31546f, "{0:0.0#}", 4);
+            Contens[_Ppor_] = new FloatContent(1.0f, "Рпорог (Минимальное значение давления)", 0.0f, 16.31546f, "{0:0.0#}", _Ppor_);
             ((FloatContent)Contens[_Ppor_]).OnlyOneStep = true;
             ((FloatContent)Contens[_Ppor_]).eHAS_Changed += Item_eHAS_Changed;
             ((FloatContent)Contens[_Ppor_]).eHAS_Error += Item_eHAS_Error;
             //Давление отключения
-            Contens[_Pmax_] = new FloatContent(16.0f, "Рверх (Верхнее значение давление)", 0.0f, 16.31546f, "{0:0.0#}", 5);
+            Contens[_Pmax_] = new FloatContent(16.0f, "Рверх (Верхнее значение давление)", 0.0f, 16.31546f, "{0:0.0#}", _Pmax_);
             ((FloatContent)Contens[_Pmax_]).OnlyOneStep = true;
             ((FloatContent)Contens[_Pmax_]).eHAS_Changed += Item_eHAS_Changed;
             ((FloatContent)Contens[_Pmax_]).eHAS_Error += Item_eHAS_Error;
             // 0 нет 
             // 1 AI1 
             // 2 AI2
-            Contens[_Ais_] = new IntContent(0, "Вход", 0, 2, 6);
+            Contens[_Ais_] = new IntContent(0, "Вход", 0, 2, _Ais_);
             ((IntContent)Contens[_Ais_]).OnlyOneStep = true;
             ((IntContent)Contens[_Ais_]).FunctionStrGetVal = StrGetVal3;
             ((IntContent)Contens[_Ais_]).FunctionStrGetPreVal = StrGetPreVal3;
             ((IntContent)Contens[_Ais_]).eHAS_Changed += Item_eHAS_Changed;
             ((IntContent)Contens[_Ais_]).eHAS_Error += Item_eHAS_Error;
 
-            Contens[_type_reset_] = new IntContent(0, "Перезапуск", 0, 3, 7);
+            Contens[_type_reset_] = new IntContent(0, "Перезапуск", 0, 3, _type_reset_);
             ((IntContent)Contens[_type_reset_]).OnlyOneStep = true;
             ((IntContent)Contens[_type_reset_]).FunctionStrGetVal = StrGetVal4;
             ((IntContent)Contens[_type_reset_]).FunctionStrGetPreVal = StrGetPreVal4;

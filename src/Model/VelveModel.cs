@@ -197,7 +197,7 @@ namespace Termostat6.Model
 
         private string StrGetPreValVel1()
         {
-            var x= ((IntContent)Contens[0]).GetPreValue();
+            var x= ((IntContent)Contens[_Vel_]).GetPreValue();
             if (x == 0)
             {
                 return "Выкл";
@@ -207,7 +207,7 @@ namespace Termostat6.Model
 
         private string StrGetValVel1()
         {
-            var x = ((IntContent)Contens[0]).GetValue();
+            var x = ((IntContent)Contens[_Vel_]).GetValue();
             if (x == 0)
             {
                 return "Выкл";
@@ -216,7 +216,7 @@ namespace Termostat6.Model
         }
         private String StrGetPreVal2()
         {
-            if (((BoolContent)Contens[1]).GetPreValue() == false)
+            if (((BoolContent)Contens[_KV_Stop_]).GetPreValue() == false)
             {
                 return "Выкл";
             }
@@ -228,7 +228,7 @@ namespace Termostat6.Model
 
         private String StrGetVal2()
         {
-            if (((BoolContent)Contens[1]).GetValue() == false)
+            if (((BoolContent)Contens[_KV_Stop_]).GetValue() == false)
             {
                 return "Выкл";
             }
@@ -240,7 +240,7 @@ namespace Termostat6.Model
 
         public string StrGetPreVal3()
         {
-            if (((BoolContent)Contens[8]).GetPreValue() == false)
+            if (((BoolContent)Contens[_Kv_Siz_]).GetPreValue() == false)
             {
                 return "ЗАКР";
             }
@@ -252,7 +252,7 @@ namespace Termostat6.Model
 
         public string StrGetVal3()
         {
-            if (((BoolContent)Contens[8]).GetValue() == false)
+            if (((BoolContent)Contens[_Kv_Siz_]).GetValue() == false)
             {
                 return "ЗАКР";
             }
