@@ -130,10 +130,7 @@ namespace Termostat6.Model
             i++;
 
 
-            String S4 = "{0:#0.#}";
-            float mi = 0.1f;
-            float ma = 0.1f;
-            Contens[i] = new FloatContent(mi, "Зона нечувствительности (Тнч)", ma, 30, S4, i);
+            Contens[i] = new FloatContent(0.1f, "Зона нечувствительности (Тнч)", 0.1f, 30, "{0:#0.#}", i);
             ((FloatContent)Contens[i]).OnlyOneStep = true;
             ((FloatContent)Contens[i]).eHAS_Changed += Item_eHAS_Changed;
             ((FloatContent)Contens[i]).eHAS_Error += Item_eHAS_Error;
