@@ -63,8 +63,7 @@ namespace Termostat6.Model
         {
             for (int i = 1; i <= _t3_; i++)
             {
-                float T1 = Basis.T11.Value;
-                Values[i].Point21.Max = T1;
+                Values[i].Point21.Max = Basis.T11.Value;
                 Values[i].Point21.Min = Values[_t4_].Point11.Value;
             }
         }
@@ -563,8 +562,7 @@ namespace Termostat6.Model
                     if (Values[i].Point21.Value != tmp)
                     {
                         Values[i].Point21.Min = Basis.Tn.Value;
-                        float temp = Basis.T11.Value;
-                        Values[i].Point21.Max = temp;
+                        Values[i].Point21.Max = Basis.T11.Value;
                         Values[i].Point21.Value = tmp;
                     }
                     Values[i].pont21Base = (int)Math.Round(TO(Values[i].Tempertature.Value));
@@ -602,8 +600,7 @@ namespace Termostat6.Model
                 {
                     float tmp = (float)Math.Round(TO(Values[i].Tempertature.Value), 0, MidpointRounding.AwayFromZero);
                     Values[i].Point21.Min = Basis.Tn.Value;
-                    float temp = Basis.T11.Value;
-                    Values[i].Point21.Max = temp;
+                    Values[i].Point21.Max = Basis.T11.Value;
                     Values[i].Point21.SetValue_n(tmp);
                     Values[i].pont21Base = (int)Math.Round(TO(Values[i].Tempertature.Value));
                 }
@@ -947,8 +944,7 @@ namespace Termostat6.Model
             if (tmp.indexarray_2 >= 8 && tmp.indexarray_2 < 16)
             {
                 int i = tmp.indexarray_2 - 8;
-                float T1 = Basis.T11.Value;
-                Values[i].Point21.Max = T1;
+                Values[i].Point21.Max = Basis.T11.Value;
             }
         }
         protected virtual void Item2_eHAS_Changed(object sender, ElementEventArgs eventArgs)
