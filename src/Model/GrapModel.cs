@@ -620,9 +620,9 @@ namespace Termostat6.Model
         public virtual void CreateValue2()
         {
 
-            float tmp1 = Basis.T21.Value/*T21*/; FloatContent tmp;
-            int temp7 =(int) Math.Round(Basis.T21.Value/*T21*/);
-            tmp = new FloatContent(tmp1, temp7.ToString(), Basis.Tn.Min, Basis.T11.Max ,16);
+            float t21 = Basis.T21.Value/*T21*/; FloatContent tmp;
+            int t21Rounded =(int) Math.Round(Basis.T21.Value/*T21*/);
+            tmp = new FloatContent(t21, t21Rounded.ToString(), Basis.Tn.Min, Basis.T11.Max ,16);
             tmp.OnlyOneStep = true;
             Values[_tn_].Point21 = tmp;
 
@@ -632,9 +632,9 @@ namespace Termostat6.Model
                 try
                 {
                     float Tmax2 = Basis.T11.Value;
-                    float _tmp3 =(float) Math.Round(TO(Values[i + 1].Tempertature.Value), 0);
-                    int temp2 = i + 1;
-                    tmp = new FloatContent(_tmp3, temp2.ToString(), Basis.Tn.Value, Tmax2, "{0:#0}", 16+i+1);
+                    float point21Value =(float) Math.Round(TO(Values[i + 1].Tempertature.Value), 0);
+                    int pointNum = i + 1;
+                    tmp = new FloatContent(point21Value, pointNum.ToString(), Basis.Tn.Value, Tmax2, "{0:#0}", 16+i+1);
                     tmp.OnlyOneStep = true;
                     Values[i + 1].Point21 = tmp;
                     Values[i + 1].pont21Base = (int)Math.Round((float)Math.Round(TO(Values[i + 1].Tempertature.Value), 0));
@@ -647,14 +647,14 @@ namespace Termostat6.Model
                     float T2_min = Basis.Tn.Value;
                     float T2_max = Basis.T11.Value;
                     String format = "{0:#0.#}";
-                    FloatContent tmp_gg = new FloatContent(value_, name, T2_min, T2_max, format, 16+i+1);
-                    Values[i + 1].Point21 = tmp_gg;
+                    FloatContent defaultPoint = new FloatContent(value_, name, T2_min, T2_max, format, 16+i+1);
+                    Values[i + 1].Point21 = defaultPoint;
                     Values[i + 1].pont21Base = (int)Math.Round(defaultvalue[i + 4]);
                 }
             }
-            float tmp2 = Basis.Tn.Value;
-            int temp = (int)Math.Round(Basis.Tn.Value);
-            tmp = new FloatContent(tmp2, temp.ToString(), Basis.Tn.Min, Basis.Tn.Max, "{0:#0}",23);
+            float tn = Basis.Tn.Value;
+            int tnRounded = (int)Math.Round(Basis.Tn.Value);
+            tmp = new FloatContent(tn, tnRounded.ToString(), Basis.Tn.Min, Basis.Tn.Max, "{0:#0}",23);
             tmp.OnlyOneStep = true;
             Values[_t4_ + 0].Point21 = tmp;
             Values[_t4_].pont21Base = (int)Math.Round(Basis.Tn.Value);
