@@ -399,21 +399,21 @@ namespace Termostat6.Model
 
         public void OnShemFlag(int shema_)
         {
-            int test_ = shema_ - 1;
+            int shemaIndex = shema_ - 1;
             int groupid = 0;
             try
             {
                 groupid = (App.GMModel == null) ? 0 : (App.GMModel.SelectedId.Value == 0) ? 0 : App.GMModel.SelectedId.Value - 1;
             }
             catch (Exception) { }
-            if (test_ < 0) { return; }
-            HasCh = CorrectorFlags.Flags_2[groupid, test_, 0];
-            HasCr = CorrectorFlags.Flags_2[groupid, test_, 1];
-            HasPID = CorrectorFlags.Flags_2[groupid, test_, 2];
-            HasTC = CorrectorFlags.Flags_2[groupid, test_, 3];
-            HasdTnv = CorrectorFlags.Flags_2[groupid, test_, 4];
-            HasdTpm = CorrectorFlags.Flags_2[groupid, test_, 5];
-            HasdTp = CorrectorFlags.Flags_2[groupid, test_, 6];
+            if (shemaIndex < 0) { return; }
+            HasCh = CorrectorFlags.Flags_2[groupid, shemaIndex, 0];
+            HasCr = CorrectorFlags.Flags_2[groupid, shemaIndex, 1];
+            HasPID = CorrectorFlags.Flags_2[groupid, shemaIndex, 2];
+            HasTC = CorrectorFlags.Flags_2[groupid, shemaIndex, 3];
+            HasdTnv = CorrectorFlags.Flags_2[groupid, shemaIndex, 4];
+            HasdTpm = CorrectorFlags.Flags_2[groupid, shemaIndex, 5];
+            HasdTp = CorrectorFlags.Flags_2[groupid, shemaIndex, 6];
         }
 
         public void OnShemUpdate()
