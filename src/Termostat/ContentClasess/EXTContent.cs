@@ -326,8 +326,7 @@ namespace Termostat.ContentClasess {
 
             set
             {
-                var cz = value;
-                _StrValue = StrSetVal(cz);
+                _StrValue = StrSetVal(value);
 
                 if (isValid() == false)
                 {
@@ -569,9 +568,7 @@ namespace Termostat.ContentClasess {
                     RedoValue.Push(temp);
                 }
 
-                var prev = GetPreValue();
                
-                var cur = GetValue();
                 if (!this.GetPreValue().Equals(this.GetValue()))
                 {
                     HasChanged = true;
@@ -651,14 +648,14 @@ namespace Termostat.ContentClasess {
         }
         public void TruncateHistory()
         {
-            var V = this.UndoValue.Pop();
-            var P = this.RedoValue.Pop();
+            var prev = this.UndoValue.Pop();
+            var value = this.RedoValue.Pop();
             this.UndoValue.Clear();
             this.RedoValue.Clear();
-            this.BasicPValue = V;
-            this.BasicValue = P;
-            this.PrevValue = V;
-            push(P);
+            this.BasicPValue = prev;
+            this.BasicValue = value;
+            this.PrevValue = prev;
+            push(value);
 
             this.OnPropertyChanged(() => StrValue);
         }

@@ -97,31 +97,31 @@ namespace Termostat.ContentClasess
 
         public override string StrSetVal(string value)
         {
-            var cz = value;
+            var text = value;
             float f = 0;
 
-            if (cz.Contains("."))
+            if (text.Contains("."))
             {
-                cz = cz.Replace(".", ",");
+                text = text.Replace(".", ",");
             }
             CultureInfo provider = new CultureInfo("ru-RU", false);
             var style = NumberStyles.Currency;
 
-            if (!float.TryParse(cz, style, provider, out f))
+            if (!float.TryParse(text, style, provider, out f))
             {
                 return value;
 
             }
-            string Szc = string.Format(_Format, f);
+            string formatted = string.Format(_Format, f);
 
 
-            if (!char.IsDigit(cz.Last()))
+            if (!char.IsDigit(text.Last()))
             {
                 return value;
             }
             else
             {
-                return Szc;
+                return formatted;
             }
         }
 
@@ -150,27 +150,27 @@ namespace Termostat.ContentClasess
 
         string ValidateStr(string fValue, string fieldName)
         {
-            var cz = fValue;
+            var text = fValue;
             float f = 0;
-            if(string.IsNullOrEmpty(cz))
+            if(string.IsNullOrEmpty(text))
             {
                  error = "Пожалуйста введите число.";
                 return error;
             }
-            if (!char.IsDigit(cz.Last()))
+            if (!char.IsDigit(text.Last()))
             {
                 error = "Пожалуйста введите число.";
                 return error;
             }
 
-            if (cz.Contains("."))
+            if (text.Contains("."))
             {
-                cz = cz.Replace(".", ",");
+                text = text.Replace(".", ",");
             }
             CultureInfo provider = new CultureInfo("ru-RU", false);
             var style = NumberStyles.Currency;
 
-            if (!float.TryParse(cz, style, provider, out f))
+            if (!float.TryParse(text, style, provider, out f))
             {
                 error = "Пожалуйста введите число.";
                 return error;

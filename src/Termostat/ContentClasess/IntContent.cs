@@ -135,8 +135,7 @@ namespace Termostat.ContentClasess
 		{
 			try
 			{
-				var val = RedoValue.Peek();
-				return val;
+				return RedoValue.Peek();
 			}
 			catch (Exception)
 			{
@@ -148,8 +147,7 @@ namespace Termostat.ContentClasess
 		{
 			try
 			{
-				var val = UndoValue.Peek();
-				return val;
+				return UndoValue.Peek();
 			}
 			catch (Exception)
 			{
@@ -167,9 +165,9 @@ namespace Termostat.ContentClasess
 		{
 			if (_HasChanged) {
 
-				string Value = FunctionStrGetPreVal();
-				string CurrentValue = FunctionStrGetVal();
-				return string.Format(string.Format("{{0,-{0}}}{{1,-{1}}}= {{2,-{2}}}{{3,-{3}}}= {{4,-{4}}}", Name.Length + 2, Prev.Length + 4, Value.Length + 4, NewValue.Length + 4, CurrentValue.Length + 4), Name, Prev, Value, NewValue, CurrentValue);
+				string prevText = FunctionStrGetPreVal();
+				string text = FunctionStrGetVal();
+				return string.Format(string.Format("{{0,-{0}}}{{1,-{1}}}= {{2,-{2}}}{{3,-{3}}}= {{4,-{4}}}", Name.Length + 2, Prev.Length + 4, prevText.Length + 4, NewValue.Length + 4, text.Length + 4), Name, Prev, prevText, NewValue, text);
 			}
 			return "";
 		}
