@@ -31,27 +31,27 @@ namespace Termostat6.Tree
         {
             DTm = new DevTreeModel(new DevTNode { Name = "Прибор 720", Id = 0xA0B0, IsExpanded = true, SerNum = App.GMModel.SN });
             var general = Group("Общие настройки", 0xA0B0C0);
-            Page(general, "Общие", D(general, 1), () => new General(), null);
-            Page(general, "Датчики", D(general, 2), () => new Sensors(), null);
-            Page(general, "Схемы", D(general, 3), () => new ShemaControl(), null);
-            Page(general, "Сервис", D(general, 4), () => new Service(), null);
+            Page(general, "Общие", PageId(general, 1), () => new General(), null);
+            Page(general, "Датчики", PageId(general, 2), () => new Sensors(), null);
+            Page(general, "Схемы", PageId(general, 3), () => new ShemaControl(), null);
+            Page(general, "Сервис", PageId(general, 4), () => new Service(), null);
             foreach (var c in App.Сontours)
             {
                 var contour = Group("Контур " + c.Num, c.ID);
-                Page(contour, "Клапан", D(contour, 1), () => new Valve(), c.velveModel);
-                Page(contour, "Температурный график", D(contour, 2), () => new Graphs(), c.grap);
-                Page(contour, "Экономичные режимы", D(contour, 3), () => new EcoMode(), c.ecoModel);
-                Page(contour, "Корректор", D(contour, 4), () => new Corector(), c.corrector);
+                Page(contour, "Клапан", PageId(contour, 1), () => new Valve(), c.velveModel);
+                Page(contour, "Температурный график", PageId(contour, 2), () => new Graphs(), c.grap);
+                Page(contour, "Экономичные режимы", PageId(contour, 3), () => new EcoMode(), c.ecoModel);
+                Page(contour, "Корректор", PageId(contour, 4), () => new Corector(), c.corrector);
                 Page(contour, "Реле", c.relay.ID, () => new Relay(), c.relay);
             }
-            Page(DTm.Root, "Текущие значения", D(DTm.Root, 1), () => new Current(), App.currentModel);
-            Page(DTm.Root, "Часовой архив", D(DTm.Root, 2), () => new HourlyArchives(), App.hourModel);
-            Page(DTm.Root, "Архив НС", D(DTm.Root, 3), () => new NSArchives(), App.NSModel);
-            Page(DTm.Root, "Журнал событий", D(DTm.Root, 4), () => new EventsArchives(), App.EventsRecordModel);
-            Page(DTm.Root, "Диагностика", D(DTm.Root, 5), () => new Diagnostica(), App.diagnostics);
+            Page(DTm.Root, "Текущие значения", PageId(DTm.Root, 1), () => new Current(), App.currentModel);
+            Page(DTm.Root, "Часовой архив", PageId(DTm.Root, 2), () => new HourlyArchives(), App.hourModel);
+            Page(DTm.Root, "Архив НС", PageId(DTm.Root, 3), () => new NSArchives(), App.NSModel);
+            Page(DTm.Root, "Журнал событий", PageId(DTm.Root, 4), () => new EventsArchives(), App.EventsRecordModel);
+            Page(DTm.Root, "Диагностика", PageId(DTm.Root, 5), () => new Diagnostica(), App.diagnostics);
         }
 
-        private static long D(TreeNode<TNode> parent, int m)
+        private static long PageId(TreeNode<TNode> parent, int m)
         {
             return parent.Value.Id << 8 | 0xD0 | (long)m;
         }

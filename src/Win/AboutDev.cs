@@ -19,10 +19,10 @@ namespace Termostat6.Win
         {
             InitializeComponent();
         }
-        public AboutDev(AboutDevModel __Model)
+        public AboutDev(AboutDevModel model)
         {
             InitializeComponent();
-            this.Model = __Model;
+            this.Model = model;
         }
         private void Button_Click(object sender, RoutedEventArgs e)
         {

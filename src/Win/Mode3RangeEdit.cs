@@ -24,11 +24,11 @@ namespace Termostat6.Win
             IsNonCloseButtonClicked = false;
             this.Model = new Termostat6.Win.models.Mode3RangeEditModel();           
         }
-        public Mode3RangeEdit(EconomyTHRande _tmp)
+        public Mode3RangeEdit(EconomyTHRande range)
         {
             InitializeComponent();
             IsNonCloseButtonClicked = false;
-            this.Model = new Termostat6.Win.models.Mode3RangeEditModel(_tmp);
+            this.Model = new Termostat6.Win.models.Mode3RangeEditModel(range);
         }
 
        

@@ -27,8 +27,8 @@ namespace Termostat6.View._720
                        new PropertyChangedCallback(OnIDSet)));
         static private void OnIDSet(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            long results = (long)e.NewValue;
-            App.Eventpool.FireEvent(EventPoolEnum.EventPoolAllowedEvents.IDSet.ToString(), new ElementEventArgs(results));
+            long id = (long)e.NewValue;
+            App.Eventpool.FireEvent(EventPoolEnum.EventPoolAllowedEvents.IDSet.ToString(), new ElementEventArgs(id));
         }
 
 
@@ -49,9 +49,9 @@ namespace Termostat6.View._720
 
         private void OnSetID(object sender, EventArgs e)
         {
-            long i = DataConvert.GetLongValueFromEventArg_2(e);
-            if (i != 0 && i == ID_)
-                ((VelveModel)DataContext).ID = i;
+            long id = DataConvert.GetLongValueFromEventArg_2(e);
+            if (id != 0 && id == ID_)
+                ((VelveModel)DataContext).ID = id;
         }
 
         private void UserControl_Loaded(object sender, RoutedEventArgs e)

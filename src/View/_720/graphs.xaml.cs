@@ -22,8 +22,8 @@ namespace Termostat6.View._720
 
         private static void OnIDSet(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            var l = (long)e.NewValue;
-            App.Eventpool.FireEvent(EventPoolEnum.EventPoolAllowedEvents.IDSet.ToString(), new UEventPools.ElementEventArgs(l));
+            var id = (long)e.NewValue;
+            App.Eventpool.FireEvent(EventPoolEnum.EventPoolAllowedEvents.IDSet.ToString(), new UEventPools.ElementEventArgs(id));
         }
 
         private void OnSetID(object sender, System.EventArgs e)

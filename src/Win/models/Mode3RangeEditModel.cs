@@ -26,14 +26,14 @@ namespace Termostat6.Win.models
             for (int i = 0; i < 36; i++)
                 hottest.Add(i * 10);
         }
-        public Mode3RangeEditModel(EconomyTHRande _tmp)
+        public Mode3RangeEditModel(EconomyTHRande range)
         {
             hottest = new List<int>();
             for (int i = 0; i <= 36; i++)
                 hottest.Add(i * 10);
-            _base = new EconomyTHRande(_tmp);
-            Value = new EconomyTHRande(_tmp);
-            if (_tmp.Begin.Year == DateTime.MinValue.Year)
+            _base = new EconomyTHRande(range);
+            Value = new EconomyTHRande(range);
+            if (range.Begin.Year == DateTime.MinValue.Year)
             {
                 DateTime now = DateTime.Now;
                 Value.Begin = new DateTime(now.Year, now.Month, now.Day);
