@@ -364,7 +364,7 @@ namespace Termostat6.Unit
                 IEXTContent temp = (IEXTContent)sender;
                 HASError_2[temp.indexarray_2] = ElementEventArgs.GetBoolValueFromEventArg(eventArgs);
             }
-            catch (Exception q)
+            catch (Exception)
             {
             }
             HasError = hasitError();
@@ -376,9 +376,9 @@ namespace Termostat6.Unit
                 IEXTContent temp = (IEXTContent)sender;
                 HASChanged_2[temp.indexarray_2] = ElementEventArgs.GetBoolValueFromEventArg(eventArgs);
                 if(temp.indexarray_2==_fun_)
-                    SetDI((int)((IntContent)temp).Value);
+                    SetDI(((IntContent)temp).Value);
             }
-            catch (Exception q)
+            catch (Exception)
             {
             }
             HasChanged = isitchanged();
