@@ -37,20 +37,20 @@ namespace Termostat6.Unit
             PMinStr = CreateP(P.Min, Ns, true);
             PStr = CreateP(P.Value, Ns, true);
             PMaxStr = CreateP(P.Max, Ns, true);
-            float a = (float)Math.Round(P.Min, 2); PMin_Str = a.ToString( );
-            a = (float)Math.Round(P.Value, 2); P_Str = a.ToString( );
-            a = (float)Math.Round(P.Max, 2); PMax_Str = a.ToString( );
+            float rounded = (float)Math.Round(P.Min, 2); PMin_Str = rounded.ToString( );
+            rounded = (float)Math.Round(P.Value, 2); P_Str = rounded.ToString( );
+            rounded = (float)Math.Round(P.Max, 2); PMax_Str = rounded.ToString( );
         }
-        public string CreateP(float P, uint bNS, bool needpoint = false)
+        public string CreateP(float P, uint ns, bool needpoint = false)
         {
             string output = "";
             if (needpoint)
             {
-                if (BConverter.GetBit(bNS, 23) || BConverter.GetBit(bNS, 24)) output = "!";
+                if (BConverter.GetBit(ns, 23) || BConverter.GetBit(ns, 24)) output = "!";
             }
-            float a = (float)Math.Round(P, 2);
-            if (a == -1) return output += "---";
-            return output += a.ToString();
+            float rounded = (float)Math.Round(P, 2);
+            if (rounded == -1) return output += "---";
+            return output += rounded.ToString();
         }
     }
 }

@@ -81,12 +81,12 @@ namespace Termostat6.Unit
         public string Vi_str { get { return Vi.ToString("F2"); } }
 
         public void CreatePstr() { P_Str = ((float)Math.Round(P, 2)).ToString(); }
-        public string CreateP(float P, uint bNS, bool needpoint = false)
+        public string CreateP(float P, uint ns, bool needpoint = false)
         {
             string s = "";
             if (needpoint)
             {
-                if (BConverter.GetBit(bNS, 23) || BConverter.GetBit(bNS, 24)) s = "!";
+                if (BConverter.GetBit(ns, 23) || BConverter.GetBit(ns, 24)) s = "!";
             }
             float rounded = (float)Math.Round(P, 2);
             if (rounded == -1f)

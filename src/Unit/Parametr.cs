@@ -30,13 +30,13 @@ namespace Termostat6.Unit
 
     internal class ArchProgressParam
     {
-        public ArchProgressParam(double min, double max, int iCount, double current,bool v)
+        public ArchProgressParam(double min, double max, int iCount, double current,bool needshow)
         {
             this.Min = min;
             this.Max = max;
             this.iCount = iCount;
             this.Current = current;
-            this.needshow = v;
+            this.needshow = needshow;
         }
         public double Min;
         public double Max;
