@@ -62,7 +62,7 @@ namespace Termostat6.Unit
             HASError_2 = new bool[count];
             HASChanged_2 = new bool[count];
             Contens = new IEXTContent[count];
-            Contens[_din_] = new IntContent(0, "Логика", Dargument: 0, Dlimit: 2);
+            Contens[_din_] = new IntContent(0, "Логика", __Min: 0, __Max: 2);
             ((IntContent)Contens[_din_]).OnlyOneStep = true;
             ((IntContent)Contens[_din_]).FunctionStrGetVal = () => StrGetVal1();
             ((IntContent)Contens[_din_]).FunctionStrGetPreVal = () => StrGetPreVal1();
@@ -70,7 +70,7 @@ namespace Termostat6.Unit
             setfalse3(0);
             dins[0] = true;
 
-            Contens[_fun_] = new IntContent(0, "Функция", Dargument: 0, Dlimit: 1);
+            Contens[_fun_] = new IntContent(0, "Функция", __Min: 0, __Max: 1);
             ((IntContent)Contens[_fun_]).OnlyOneStep = true;
             ((IntContent)Contens[_fun_]).FunctionStrGetVal = () => StrGetVal2();
             ((IntContent)Contens[_fun_]).FunctionStrGetPreVal = () => StrGetPreVal2();
@@ -87,7 +87,7 @@ namespace Termostat6.Unit
             HASError_2 = new bool[count];
             HASChanged_2 = new bool[count];
             Contens = new IEXTContent[count];
-            Contens[_din_] = new IntContent(0, "Норма DI", Dargument: 0, Dlimit: 2);
+            Contens[_din_] = new IntContent(0, "Норма DI", __Min: 0, __Max: 2);
             ((IntContent)Contens[_din_]).OnlyOneStep = true;
             ((IntContent)Contens[_din_]).FunctionStrGetVal = () => StrGetVal1();
             ((IntContent)Contens[_din_]).FunctionStrGetPreVal = () => StrGetPreVal1();
@@ -95,7 +95,7 @@ namespace Termostat6.Unit
             setfalse3(0);
             dins[0] = true;
 
-            Contens[_fun_] = new IntContent(0, "Контроль DI", Dargument: 0, Dlimit: 1, Argument: 1);
+            Contens[_fun_] = new IntContent(0, "Контроль DI", __Min: 0, __Max: 1, __indexarray: 1);
             ((IntContent)Contens[_fun_]).OnlyOneStep = true;
             ((IntContent)Contens[_fun_]).FunctionStrGetVal = () => StrGetVal2();
             ((IntContent)Contens[_fun_]).FunctionStrGetPreVal = () => StrGetPreVal2();

@@ -79,7 +79,7 @@ namespace Termostat6.Unit
         public GraduationPoint()
         {
             num = 1;
-            Value = new FloatContent(0, "Значение", Format1: "{0:#0.0}");
+            Value = new FloatContent(0, "Значение", __Format: "{0:#0.0}");
             Value.OnlyOneStep = true;
             Value.eHAS_Changed += new EXTContent<float>.ContentChangedHandler(Value_eHAS_Changed);
             Value.eHAS_Error += new EXTContent<float>.ContentErrorHandler(Value_eHAS_Error);
@@ -155,7 +155,7 @@ namespace Termostat6.Unit
         public GraduationPoint(int __num)
         {
             num = __num;
-            Value = new FloatContent(0, "Значение", Format1: "{0:#0.0}");
+            Value = new FloatContent(0, "Значение", __Format: "{0:#0.0}");
             Value.OnlyOneStep = true;
             Value.eHAS_Changed += new EXTContent<float>.ContentChangedHandler(Value_eHAS_Changed);
             Value.eHAS_Error += new EXTContent<float>.ContentErrorHandler(Value_eHAS_Error);
@@ -171,7 +171,7 @@ namespace Termostat6.Unit
         public GraduationPoint(int __num, float __Value)
         {
             num = __num;
-            Value = new FloatContent(__Value, "Значение", Format1: "{0:#0.0}");
+            Value = new FloatContent(__Value, "Значение", __Format: "{0:#0.0}");
             Value.OnlyOneStep = true;
             Value.eHAS_Changed += new EXTContent<float>.ContentChangedHandler(Value_eHAS_Changed);
             Value.eHAS_Error += new EXTContent<float>.ContentErrorHandler(Value_eHAS_Error);
@@ -188,7 +188,7 @@ namespace Termostat6.Unit
         public GraduationPoint(int __num, float __Value, bool __ismin)
         {
             num = __num;
-            Value = new FloatContent(__Value, "Значение", Format1: "{0:#0.0}");
+            Value = new FloatContent(__Value, "Значение", __Format: "{0:#0.0}");
             Value.OnlyOneStep = true;
             Value.eHAS_Changed += new EXTContent<float>.ContentChangedHandler(Value_eHAS_Changed);
             Value.eHAS_Error += new EXTContent<float>.ContentErrorHandler(Value_eHAS_Error);

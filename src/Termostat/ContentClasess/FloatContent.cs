@@ -335,7 +335,7 @@ namespace Termostat.ContentClasess
         }
 
 
-        public FloatContent(float Val, string name,string Format1, int __indexarray = 0)
+        public FloatContent(float Val, string name,string __Format, int __indexarray = 0)
         {
             FunctionOnchengedmsg = Onchengedmsg;
             FunctionStrGetPreVal = StrGetPreVal;
@@ -353,7 +353,7 @@ namespace Termostat.ContentClasess
             this._Name = name;
             this._Min = float.MinValue;
             _Max = float.MaxValue;
-            this.Format = Format1;
+            this.Format = __Format;
             this.indexarray = __indexarray;
             _StrValue = StrGetVal();
         }

@@ -271,7 +271,7 @@ namespace Termostat.ContentClasess
 			_StrValue = StrGetVal();
 		}
 
-		public IntContent(int Val, string name, int Dargument, int Dlimit, int Argument = 0)
+		public IntContent(int Val, string name, int __Min, int __Max, int __indexarray = 0)
 							: base()
 		{//колекция событий для реализации паттерна моментало
 			FunctionOnchengedmsg = Onchengedmsg;
@@ -285,9 +285,9 @@ namespace Termostat.ContentClasess
 			RedoValue = new Stack<int>();
 
 			_Name = name;
-			_Min = Dargument;
-			_Max = Dlimit;
-			indexarray = Argument;
+			_Min = __Min;
+			_Max = __Max;
+			indexarray = __indexarray;
 			_BasicValue = Val;
 			SetValue(Val);
 			PrevValue = Val;
